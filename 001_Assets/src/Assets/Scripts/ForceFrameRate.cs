@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ForceFrameRate : MonoBehaviour 
+{
+	public int targetFrameRate = 60;
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections;
+
+public class RecycleRendererBelowFrustum : MonoBehaviour {
+    public float offset = 1f;
+    
+    #region Monobehaviour	
+    void Awake() {        
+    }
+        
+    void OnEnable() {
+        EventManager.onCameraMove += OnCameraMove;
+    }
+    
+    void OnDisable() {
+        EventManager.onCameraMove -= OnCameraMove;
+        
+        StopCoroutine("RecycleCheckCR");
+    }
+    
+    #endregion
+    
+    #region Routines
+    
+    private void OnCameraMove(Frustum2D frustum) {
+        EventManager.onCameraMove -= OnCameraMove;
+        StartCoroutine("RecycleCheckCR");
+    }
+    
+    IEnumerator RecycleCheckCR() {
+        while (true) {
+            Frustum2D frustum = Singleton<GameCameraModel>.inst.frustum;
+            if (renderer.bounds.max.y < (frustum.yMin - offset)) {
+                if (gameObject.activeSelf) {
+                    GetComponent<Recyclable>().Recycle();
+                }
+            }
+            
+            yield return 0;
+            yield return 0;
+        }
+    }
+    
+    #endregion
+}

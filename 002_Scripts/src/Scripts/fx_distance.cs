@@ -1,0 +1,23 @@
+using UnityEngine;
+
+[System.Serializable]
+public partial class fx_distance : MonoBehaviour {
+	public fx_distance() => fxDistance = 3;
+		
+	public void Start()
+	{
+		fxTurbulenceGameObject.particleSystem.startLifetime = fxDistance / (6 / (fxDistance / 2.7f)); 
+		
+		if(reverseFX){
+			float turbulenceXPosition = fxDistance / (2 / (fxDistance / 2.8f));
+			Vector3 v = fxTurbulenceGameObject.transform.localPosition;
+			v.x  = turbulenceXPosition;
+			Vector3 transform = fxTurbulenceGameObject.transform.localPosition = v;
+		}
+		
+	}
+	
+	 public void Main () {
+	 
+	}
+}
