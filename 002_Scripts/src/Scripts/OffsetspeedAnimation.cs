@@ -6,6 +6,8 @@ using UnityEngine;
 [System.Serializable]
 public partial class OffsetspeedAnimation : MonoBehaviour
 {
+	public float offsetAnim;
+	public float speedAnim;
 	
 	public void  Start (){
 		animation["HooverPumpAnim"].time = offsetAnim;

@@ -2,6 +2,9 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class fx_distance : MonoBehaviour {
+	public float fxDistance;
+	public GameObject fxTurbulenceGameObject;
+	public bool reverseFX;
 	public fx_distance() => fxDistance = 3;
 		
 	public void Start()

@@ -6,6 +6,7 @@ using UnityEngine;
 //Add to player object
 [System.Serializable]
 public partial class gp1_control : MonoBehaviour {
+	public bool attach;
 	
 	public gp1_control() {
 	

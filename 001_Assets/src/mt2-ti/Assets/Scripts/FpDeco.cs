@@ -1,5 +1,4 @@
 using UnityEngine;
-using SoundKit;
 
 public class FpDeco : FillProcessor
 {

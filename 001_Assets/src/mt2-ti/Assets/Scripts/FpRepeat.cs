@@ -1,5 +1,4 @@
 using UnityEngine;
-using SoundKit;
 
 [System.Serializable]
 public class FpRepeat : FillProcessor

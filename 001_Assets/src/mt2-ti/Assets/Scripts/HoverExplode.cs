@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SoundKit;
 
 public class HoverExplode : MonoBehaviour
 {
@@ -18,7 +17,7 @@ public class HoverExplode : MonoBehaviour
 
     List<Vector3> _originalPositions;
     List<Quaternion> _originalRotations;
-    SKSound _sndMachine;
+    SoundKit.SKSound _sndMachine;
 
     void Awake()
     {
@@ -82,7 +81,7 @@ public class HoverExplode : MonoBehaviour
 
     IEnumerator IntroCR()
     {
-        _sndMachine = SoundKit.SoundKit.instance.playSoundLooped(acMachine);
+        _sndMachine = SoundKit.instance.playSoundLooped(acMachine);
 
         for (int i = 0; i < _partBodies.Length; i++)
         {
@@ -95,7 +94,7 @@ public class HoverExplode : MonoBehaviour
         _sndMachine.fadeOutAndStop(.5f);
 
         psExplode.Play();
-        SoundKit.SoundKit.instance.playSound(acExplode);
+        SoundKit.instance.playSound(acExplode);
         
         for (int i = 0; i < _partBodies.Length; i++)
         {

@@ -112,11 +112,11 @@ public class MissionManager : Singleton<MissionManager>
 		if (screenType == ScreenType.Missions)
 		{
 			SetupMissions();
-			uiMissionManager.ShowMissionScreen(isPause: false); // when we're in the missons screen
+			uiMissionManager.ShowMissionScreen(showStatus: false); // when we're in the missons screen
 		}
 		else if (screenType == ScreenType.Pause)
 		{
-			uiMissionManager.ShowMissionScreen(isPause: true); // when we're in the pause screen
+			uiMissionManager.ShowMissionScreen(showStatus: true); // when we're in the pause screen
 		}
 	}
 

@@ -1,0 +1,7 @@
+public enum EyeState
+{
+	Jumping,
+	Resting,
+	Aiming,
+	AimingInvalid
+}

@@ -1,0 +1,9 @@
+public enum ScoreType
+{
+	Jump,
+	Gummy,
+	Bounce,
+	StickBonus,
+	ShieldKill,
+	JellyWallHit
+}

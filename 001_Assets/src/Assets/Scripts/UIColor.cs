@@ -1,0 +1,9 @@
+public enum UIColor
+{
+	BtnUpgrade,
+	BtnUpgradeShadow,
+	BtnJelly,
+	BtnJellyShadow,
+	UpgradeIconHighlight,
+	UpgradeIconRegular
+}

@@ -1,0 +1,6 @@
+public enum ParseLoginResult
+{
+	New,
+	Returning,
+	Failed
+}

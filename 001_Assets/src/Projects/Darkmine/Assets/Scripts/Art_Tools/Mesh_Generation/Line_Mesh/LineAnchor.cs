@@ -1,0 +1,5 @@
+public enum LineAnchor {
+  Center,
+  Left,
+  Right
+}

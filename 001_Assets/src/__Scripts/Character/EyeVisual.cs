@@ -1,0 +1,7 @@
+public enum EyeVisual
+{
+	Open,
+	Huh,
+	Resting,
+	Closed
+}

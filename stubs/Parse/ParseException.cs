@@ -1,0 +1,28 @@
+// Stands in for the Parse Unity SDK's ParseException: the error a failed task carries.
+using System;
+
+namespace Parse
+{
+	public class ParseException : Exception
+	{
+		public enum ErrorCode
+		{
+			OtherCause = -1,
+			ObjectNotFound = 101,
+			InvalidSessionToken = 209
+		}
+
+		readonly ErrorCode _code;
+
+		public ParseException(ErrorCode code, string message)
+			: base(message)
+		{
+			_code = code;
+		}
+
+		public ErrorCode Code
+		{
+			get { return _code; }
+		}
+	}
+}

@@ -1,0 +1,294 @@
+// Stand-in for Unity's legacy Animation (with AnimationState and AnimationClip) and the Mecanim Animator, as
+// plain holders (nothing is posed). The host adds clips by name; a played state runs on the game clock
+// (Time.time times its speed) and a clip that neither loops nor clamps stops at its end. Both components
+// remember what they were asked to play.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Clamp = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8
+	}
+
+	public class AnimationClip : Object
+	{
+		public AnimationClip()
+		{
+		}
+
+		public AnimationClip(string name, float length)
+		{
+			this.name = name;
+			this.length = length;
+		}
+
+		// In seconds.
+		public float length { get; set; }
+
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class AnimationState
+	{
+		readonly Animation _animation;
+		bool _enabled;
+		float _time;
+		float _stamp;
+		float _speed = 1f;
+
+		internal AnimationState(Animation animation, AnimationClip clip, string name)
+		{
+			_animation = animation;
+			this.clip = clip;
+			this.name = name;
+			wrapMode = clip.wrapMode;
+		}
+
+		public AnimationClip clip { get; private set; }
+
+		public string name { get; set; }
+
+		public float length { get { return clip.length; } }
+
+		public float weight { get; set; } = 1f;
+
+		public WrapMode wrapMode { get; set; }
+
+		public float speed
+		{
+			get { return _speed; }
+			set
+			{
+				Rebase();
+				_speed = value;
+			}
+		}
+
+		public bool enabled
+		{
+			get
+			{
+				CheckEnd();
+				return _enabled;
+			}
+			set
+			{
+				Rebase();
+				_enabled = value;
+			}
+		}
+
+		public float time
+		{
+			get
+			{
+				CheckEnd();
+				return Current();
+			}
+			set
+			{
+				_time = value;
+				_stamp = Time.time;
+			}
+		}
+
+		internal void Start()
+		{
+			_enabled = true;
+			_stamp = Time.time;
+		}
+
+		internal void Halt()
+		{
+			_enabled = false;
+			_time = 0f;
+		}
+
+		float Current()
+		{
+			return _enabled ? _time + (Time.time - _stamp) * _speed : _time;
+		}
+
+		void Rebase()
+		{
+			_time = Current();
+			_stamp = Time.time;
+		}
+
+		WrapMode Mode()
+		{
+			return wrapMode != WrapMode.Default ? wrapMode : _animation.wrapMode;
+		}
+
+		// Once (and Default) clips stop and rewind at their end; Loop, PingPong and ClampForever keep playing.
+		void CheckEnd()
+		{
+			var mode = Mode();
+			if (_enabled && (mode == WrapMode.Default || mode == WrapMode.Once) && (_speed >= 0f ? Current() >= length : Current() <= 0f))
+				Halt();
+		}
+	}
+
+	public class Animation : Behaviour
+	{
+		List<AnimationClip> _clips = new List<AnimationClip>();
+		List<string> _clipNames = new List<string>();
+		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+		readonly List<string> _played = new List<string>();
+
+		// The default clip, played by Play().
+		public AnimationClip clip { get; set; }
+
+		public WrapMode wrapMode { get; set; }
+
+		// The names of the clips this component was asked to play, in order.
+		public IList<string> playedClips
+		{
+			get { return _played.AsReadOnly(); }
+		}
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				SyncStates();
+				AnimationState state;
+				return name != null && _states.TryGetValue(name, out state) ? state : null;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				SyncStates();
+				foreach (var state in _states.Values)
+					if (state.enabled)
+						return true;
+				return false;
+			}
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			int index = _clipNames.IndexOf(newName);
+			if (index >= 0)
+			{
+				_clips[index] = clip;
+				_states.Remove(newName);
+			}
+			else
+			{
+				_clips.Add(clip);
+				_clipNames.Add(newName);
+			}
+			if (this.clip == null)
+				this.clip = clip;
+		}
+
+		public AnimationClip GetClip(string name)
+		{
+			int index = _clipNames.IndexOf(name);
+			return index >= 0 ? _clips[index] : null;
+		}
+
+		public int GetClipCount()
+		{
+			return _clips.Count;
+		}
+
+		public bool IsPlaying(string name)
+		{
+			var state = this[name];
+			return state != null && state.enabled;
+		}
+
+		// Plays the default clip (added under its own name if it is not among the clips yet).
+		public bool Play()
+		{
+			if (clip == null)
+				return false;
+			int index = _clips.IndexOf(clip);
+			if (index < 0)
+			{
+				AddClip(clip, clip.name);
+				index = _clips.IndexOf(clip);
+			}
+			return Play(_clipNames[index]);
+		}
+
+		// Stops the other states and plays this one from its start (a state already playing goes on).
+		public bool Play(string animation)
+		{
+			var state = this[animation];
+			if (state == null)
+				return false;
+			foreach (var other in _states.Values)
+				if (other != state)
+					other.Halt();
+			if (!state.enabled)
+			{
+				state.time = 0f;
+				state.Start();
+			}
+			_played.Add(animation);
+			return true;
+		}
+
+		public void Stop()
+		{
+			SyncStates();
+			foreach (var state in _states.Values)
+				state.Halt();
+		}
+
+		public void Stop(string name)
+		{
+			var state = this[name];
+			if (state != null)
+				state.Halt();
+		}
+
+		// States belong to this component (clones get their own), made from the clips it holds.
+		void SyncStates()
+		{
+			for (int i = 0; i < _clips.Count; i++)
+				if (_clips[i] != null && !_states.ContainsKey(_clipNames[i]))
+					_states[_clipNames[i]] = new AnimationState(this, _clips[i], _clipNames[i]);
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly List<string> _played = new List<string>();
+
+		public float speed { get; set; } = 1f;
+
+		// The names of the states this component was asked to play, in order.
+		public IList<string> playedStates
+		{
+			get { return _played.AsReadOnly(); }
+		}
+
+		public void Play(string stateName)
+		{
+			Play(stateName, -1, float.NegativeInfinity);
+		}
+
+		public void Play(string stateName, int layer)
+		{
+			Play(stateName, layer, float.NegativeInfinity);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			_played.Add(stateName);
+		}
+	}
+}
