@@ -6,7 +6,7 @@ public class Scripts002Tests
 {
 	public Scripts002Tests()
 	{
-		EngineLoop.ResetWorld();
+		World.Fresh();
 	}
 
 	[Fact]

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -27,6 +28,40 @@ namespace UnityEngine
 		}
 
 		public static void RunFrame(float deltaTime)
+		{
+			Run(() => Frame(deltaTime));
+		}
+
+		// Runs the host's call to the game as Unity's main thread would: a task continuation the scripts make
+		// (ContinueWith) runs at once on this thread, not later on a pool thread.
+		public static void Run(Action action)
+		{
+			var task = new Task(action);
+			task.RunSynchronously(MainThread.scheduler);
+			task.GetAwaiter().GetResult();
+		}
+
+		sealed class MainThread : TaskScheduler
+		{
+			internal static readonly MainThread scheduler = new MainThread();
+
+			protected override void QueueTask(Task task)
+			{
+				TryExecuteTask(task);
+			}
+
+			protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued)
+			{
+				return TryExecuteTask(task);
+			}
+
+			protected override IEnumerable<Task> GetScheduledTasks()
+			{
+				return new Task[0];
+			}
+		}
+
+		static void Frame(float deltaTime)
 		{
 			Time.BeginFrame(deltaTime);
 			while (Time.NextFixedStep())
@@ -86,6 +121,9 @@ namespace UnityEngine
 			Screen.Reset();
 			PlayerPrefs.Reset();
 			Application.Reset();
+			Physics2D.Reset();
+			Physics.Reset();
+			GUI.Reset();
 		}
 
 		static void RunPendingStarts()

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 [System.Serializable]
-public class ZoneDataList
+public class LevelData
 {
 	public ZoneData[] zones;
 }

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate Vector2 TexCoordsDelegate(GridDimensions dimensions, int x, int y);

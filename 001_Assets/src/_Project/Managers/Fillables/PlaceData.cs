@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class PlaceData
+{
+    public abstract void Place(GameObject go);
+}
