@@ -1,5 +1,5 @@
 // Stand-in for NGUI's EventDelegate: a call that a button or a tween makes when it fires, either a C# callback
-// or a method named on a component (as the inspector wires it), found by reflection and called without arguments.
+// or a method named on a component with the parameter values the inspector set, found by reflection.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -14,6 +14,8 @@ public class EventDelegate
 	MonoBehaviour _target;
 	[SerializeField]
 	string _methodName;
+	[SerializeField]
+	object[] _parameters = new object[0];
 	[NonSerialized]
 	Callback _callback;
 
@@ -28,14 +30,15 @@ public class EventDelegate
 		_callback = call;
 	}
 
-	public EventDelegate(MonoBehaviour target, string methodName)
+	public EventDelegate(MonoBehaviour target, string methodName, params object[] parameters)
 	{
 		if (target == null)
 			throw new ArgumentNullException("target");
-		if (FindMethod(target.GetType(), methodName) == null)
-			throw new ArgumentException("No method " + methodName + "() without parameters on " + target.GetType().Name);
+		if (FindMethod(target.GetType(), methodName, parameters.Length) == null)
+			throw new ArgumentException("No method " + methodName + " with " + parameters.Length + " parameters on " + target.GetType().Name);
 		_target = target;
 		_methodName = methodName;
+		_parameters = parameters;
 	}
 
 	// Calls the method; false when there is nothing to call (its component was destroyed).
@@ -48,7 +51,14 @@ public class EventDelegate
 		}
 		if (_target == null || string.IsNullOrEmpty(_methodName))
 			return false;
-		FindMethod(_target.GetType(), _methodName).Invoke(_target, null);
+		try
+		{
+			FindMethod(_target.GetType(), _methodName, _parameters.Length).Invoke(_target, _parameters);
+		}
+		catch (TargetInvocationException e)
+		{
+			System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+		}
 		return true;
 	}
 
@@ -65,14 +75,12 @@ public class EventDelegate
 		}
 	}
 
-	static MethodInfo FindMethod(Type type, string methodName)
+	static MethodInfo FindMethod(Type type, string methodName, int parameterCount)
 	{
 		for (Type t = type; t != null; t = t.BaseType)
-		{
-			MethodInfo method = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (method != null)
-				return method;
-		}
+			foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (method.Name == methodName && method.GetParameters().Length == parameterCount)
+					return method;
 		return null;
 	}
 

@@ -94,6 +94,37 @@ namespace UnityEngine
 				RunFrame();
 		}
 
+		internal static bool loading;
+
+		// Unity's scene load: every object the build makes exists before any of them gets Awake/OnEnable.
+		public static void LoadScene(Action build)
+		{
+			int first = gameObjects.Count;
+			loading = true;
+			try
+			{
+				build();
+			}
+			finally
+			{
+				loading = false;
+			}
+			var loaded = gameObjects.Skip(first).ToArray();
+			foreach (var go in loaded)
+				go._constructing = false;
+			foreach (var go in loaded)
+				if (!go._destroyed && go.activeInHierarchy)
+					foreach (var c in go._components.ToArray())
+						AwakeAndEnable(c);
+		}
+
+		// A prefab: an asset that Instantiate copies; it is not in the scene, so it never wakes or updates.
+		public static GameObject MakePrefab(GameObject go)
+		{
+			go._isPrefab = true;
+			return go;
+		}
+
 		public static void ResetWorld()
 		{
 			// A script's OnDisable/OnDestroy may make new objects: destroy until none is left.

@@ -18,7 +18,8 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> _components = new List<Component>();
 		internal bool _activeSelf = true;
-		internal bool _constructing;
+		internal bool _constructing = EngineLoop.loading;
+		internal bool _isPrefab;
 		readonly Transform _transform;
 
 		public int layer;
@@ -60,7 +61,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return _activeSelf && !_constructing && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
+			get { return _activeSelf && !_constructing && !_isPrefab && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)

@@ -25,6 +25,25 @@ public class ScreenMainMenu : MonoBehaviour {
 		EventManager.onAndroidBack -= OnAndroidBack;
 	}
 
+	public void Play () {
+		if (Singleton<ProfileManager>.inst.giftAmount > 0) {
+			Singleton<ScreenManager>.inst.screenGift.SetSkipAction(true);
+			Singleton<ScreenManager>.inst.ShowScreen(ScreenType.Gift);
+		} else if (Singleton<SaveManager>.inst.showFacebookOnPlay && !Singleton<ConnectionManager>.inst.isConnected) {
+			Singleton<SaveManager>.inst.showFacebookOnPlay = false;
+			Singleton<ScreenManager>.inst.screenGift.SetSkipAction(true);
+			ScreenFacebookLogin.nextScreen = ScreenType.Gift;
+			Singleton<ScreenManager>.inst.ShowScreen(ScreenType.FacebookLogin);
+		} else {
+			Singleton<ScreenManager>.inst.Hide();
+			EventManager.FireStartGame();
+		}
+	}
+
+	public void Invite () {
+		FB.AppRequest("Climb the cave with me!", title: "Cave Up");
+	}
+
 	void OnAndroidBack () {
 		Application.Quit();
 	}

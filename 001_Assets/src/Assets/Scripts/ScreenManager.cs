@@ -48,6 +48,12 @@ public class ScreenManager : Singleton<ScreenManager> {
 		}
 	}
 	
+	void Update () {
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			EventManager.FireAndroidBack();
+		}
+	}
+
 	public void Hide () {
 		if (_activeScreen != null) {
 			_activeScreen.uiHider.Hide();

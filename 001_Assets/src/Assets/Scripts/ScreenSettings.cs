@@ -22,6 +22,11 @@ public class ScreenSettings : MonoBehaviour {
 		EventManager.onConnectionComplete -= OnConnectionComplete;
 	}
 
+	public void ToggleAudio () {
+		Singleton<SaveManager>.inst.audioEnabled = !Singleton<SaveManager>.inst.audioEnabled;
+		EventManager.FireAudioToggled(Singleton<SaveManager>.inst.audioEnabled);
+	}
+
 	void OnStartConnecting () {
 		SetButtonsEnabled(false);
 	}

@@ -42,6 +42,12 @@ public class PauseBtn : MonoBehaviour {
         _btn.gameObject.SetActive(true);
     }
 
+    public void Pause()
+    {
+        EventManager.FirePauseGame();
+        Singleton<ScreenManager>.inst.ShowScreen(ScreenType.Pause);
+    }
+
     public void Hide()
     {
         _uiHider.Hide();
