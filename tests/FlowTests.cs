@@ -1,0 +1,175 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Start-up, screens and game flow (J1, J3-J8), through the host's scene and the engine loop.
+public class FlowTests
+{
+	public FlowTests()
+	{
+		World.Fresh();
+		Scene.Build();
+	}
+
+	internal static bool Shown(ScreenType type)
+	{
+		var screen = Scene.screens[type];
+		return screen.gameObject.activeInHierarchy && screen.uiHider.isShowing;
+	}
+
+	internal static void Until(Func<bool> done, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+			EngineLoop.RunFrame();
+		Assert.True(done(), "not reached in " + maxFrames + " frames");
+	}
+
+	internal static string LogicState()
+	{
+		var machine = typeof(GameLogic).GetField("_machine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.gameLogic.GetComponent<GameLogic>());
+		return machine.GetType().GetProperty("currentState").GetValue(machine).GetType().Name;
+	}
+
+	static T On<T>(ScreenType type) where T : Component
+	{
+		return Scene.screens[type].GetComponent<T>();
+	}
+
+	[Fact]
+	public void StartUpConnectsOfflineAndShowsTheMainMenu()
+	{
+		bool started = false, complete = false, success = true;
+		EventManager.onStartConnecting += () => started = true;
+		EventManager.onConnectionComplete += ok => { complete = true; success = ok; };
+		Assert.True(Shown(ScreenType.Loading));
+		EngineLoop.RunFrames(10);
+		Assert.False(FB.IsInitialized);
+		EngineLoop.RunFrame();
+		Assert.True(FB.IsInitialized);
+		Assert.True(started && complete && !success);
+		Until(() => Shown(ScreenType.MainMenu));
+		Assert.Equal("GLMainMenuState", LogicState());
+		Assert.True(Scene.screenMainMenu.btnFacebook.gameObject.activeSelf);
+		Assert.False(Scene.screenMainMenu.btnInvite.gameObject.activeSelf);
+		Assert.Equal(UIButtonAdjustable.State.Attention, Scene.screenMainMenu.btnPlay.state);
+	}
+
+	[Fact]
+	public void PlayLeadsToLoginOnceThenIntoTheRun()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		Scene.Click(Scene.screenMainMenu.btnPlay);
+		Until(() => Shown(ScreenType.FacebookLogin));
+		Assert.Equal(ScreenType.Gift, ScreenFacebookLogin.nextScreen);
+
+		Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
+		Assert.Equal("GLReadyState", LogicState());
+		Assert.True(Scene.gameLogic.startSet.activeSelf);
+		EngineLoop.RunFrames(2);
+		Assert.Equal("GLIntroState", LogicState());
+		EngineLoop.Run(EventManager.FireLaunch);
+		Assert.Equal("GLPlayingState", LogicState());
+	}
+
+	[Fact]
+	public void PauseStopsTimeAndQuitSavesAndReturnsToTheMenu()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		SaveManager.inst.showFacebookOnPlay = false;
+		Scene.Click(Scene.screenMainMenu.btnPlay);
+		EngineLoop.RunFrames(2);
+		EngineLoop.Run(EventManager.FireLaunch);
+		SessionData.inst.xpCollected = 7;
+		var pauseButton = Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>();
+
+		Scene.Click(pauseButton);
+		Assert.Equal(0f, Time.timeScale);
+		Until(() => Shown(ScreenType.Pause));
+		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnResume"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal("GLPlayingState", LogicState());
+
+		Scene.Click(pauseButton);
+		Until(() => Shown(ScreenType.Pause));
+		int xp = SaveManager.inst.xp;
+		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnQuit"));
+		Assert.Equal(xp + 7, SaveManager.inst.xp);
+		Assert.Equal("GLMainMenuState", LogicState());
+		Until(() => Shown(ScreenType.MainMenu));
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AudioToggleFlipsTheSettingAndItsLabel()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnSettings"));
+		Until(() => Shown(ScreenType.Settings));
+		var audio = Scene.screens[ScreenType.Settings].transform.FindChild("BtnAudio");
+		var label = audio.GetComponentInChildren<UILabel>();
+		Assert.Equal("Audio: ON", label.text);
+		Scene.Click(audio);
+		Assert.False(SaveManager.inst.audioEnabled);
+		Assert.Equal("Audio: OFF", label.text);
+		Scene.Click(audio);
+		Assert.Equal("Audio: ON", label.text);
+	}
+
+	[Fact]
+	public void LoginAndLogoutButtonsFollowTheConnection()
+	{
+		FB.SetTestUser("100", "Jelly");
+		Until(() => Shown(ScreenType.MainMenu));
+		Assert.True(Scene.connection.isConnected);
+		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnSettings"));
+		Until(() => Shown(ScreenType.Settings));
+		var settings = On<ScreenSettings>(ScreenType.Settings);
+		Assert.True(settings.btnLogout.gameObject.activeSelf);
+		Assert.False(settings.btnLogin.gameObject.activeSelf);
+		Scene.Click(settings.btnLogout);
+		Assert.False(Scene.connection.isConnected);
+		Assert.True(settings.btnLogin.gameObject.activeSelf);
+		Assert.False(settings.btnLogout.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void LoginScreenReportsARefusedSignIn()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		Scene.Click(Scene.screenMainMenu.btnPlay);
+		Until(() => Shown(ScreenType.FacebookLogin));
+		var login = On<ScreenFacebookLogin>(ScreenType.FacebookLogin);
+		Assert.Equal("NOT CONNECTED", login.lblStatus.text);
+		string during = null;
+		EventManager.onStartConnecting += () => during = login.lblStatus.text;
+		Scene.Click(login.btnConnect);
+		Assert.Equal("CONNECTING...", during);
+		Assert.Equal("NOT CONNECTED", login.lblStatus.text);
+		Assert.Equal(UIButtonAdjustable.State.Attention, login.btnConnect.state);
+	}
+
+	[Fact]
+	public void LoginScreenConnectsAndMovesOnAfterASecond()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		FB.SetTestUser("100", "Jelly");
+		Scene.Click(Scene.screenMainMenu.btnPlay);
+		Until(() => Shown(ScreenType.FacebookLogin));
+		var login = On<ScreenFacebookLogin>(ScreenType.FacebookLogin);
+		Scene.Click(login.btnConnect);
+		Assert.Equal("CONNECTED!", login.lblStatus.text);
+		EngineLoop.RunSeconds(0.9f);
+		Assert.True(Shown(ScreenType.FacebookLogin));
+		Until(() => Shown(ScreenType.Gift), 120);
+	}
+
+	[Fact]
+	public void AndroidBackOnTheMainMenuQuits()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+		Input.PressKey(KeyCode.Escape);
+		EngineLoop.RunFrame();
+		Assert.True(Application.isQuitRequested);
+	}
+}
