@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 // The start: loads the scene as Unity does, then runs the engine loop as a player would play it and prints
@@ -22,6 +23,11 @@ static class Program
 		EventManager.onConnectionComplete += ok => Print(ok ? "connected" : "not connected (offline)");
 
 		Until(() => Shown(ScreenType.MainMenu), 600);
+		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnHighscore"));
+		Until(() => Shown(ScreenType.Highscore), 120);
+		Print("highscores: " + string.Join(", ", Scene.screenHighscore.highscoreEntries.Where(e => e.gameObject.activeSelf).Select(e => e.lblPosition.text + ". " + e.lblName.text + " " + e.lblScore.text)));
+		Scene.Click(Scene.screenHighscore.btnBack);
+		Until(() => Shown(ScreenType.MainMenu), 120);
 		Scene.Click(Scene.screenMainMenu.btnPlay);
 		if (Shown(ScreenType.FacebookLogin) || Until(() => Shown(ScreenType.FacebookLogin), 120))
 		{

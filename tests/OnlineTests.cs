@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using Parse;
+using UnityEngine;
+using Xunit;
+
+// The online part (J38-J41): leaderboards, gifts, backend sync and analytics, on the FB and Parse stand-ins.
+public class OnlineTests
+{
+	public OnlineTests()
+	{
+		World.Fresh();
+	}
+
+	// Until the cave part lands the game's main menu state cannot be entered, so the Loading screen's own
+	// connect (FB init after 10 frames, then FireMainMenu) is switched off: Connect makes its call and the
+	// menu screen is shown through ScreenManager.
+	static void Build()
+	{
+		Scene.Build();
+		Scene.screens[ScreenType.Loading].GetComponent<ScreenLoading>().enabled = false;
+	}
+
+	static void Connect()
+	{
+		EngineLoop.Run(() => FacebookManager.inst.Init());
+		EngineLoop.RunFrames(10);
+	}
+
+	static void ShowHighscores()
+	{
+		EngineLoop.Run(() => Scene.screenManager.ShowScreen(ScreenType.MainMenu));
+		EngineLoop.RunSeconds(1);
+		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnHighscore"));
+		EngineLoop.RunSeconds(1);
+	}
+
+	static void Tap(UIButtonAdjustable button)
+	{
+		Scene.Click(button);
+		EngineLoop.RunFrames(10);
+	}
+
+	static string Rows()
+	{
+		return string.Join(", ", Scene.screenHighscore.highscoreEntries.Where(e => e.gameObject.activeSelf)
+			.Select(e => e.lblPosition.text + " " + e.lblName.text + " " + e.lblScore.text + (e.playerBorder.enabled ? " *" : "")));
+	}
+
+	// A player who signed up before: their Parse user, linked to their Facebook id.
+	static void StoreUser(string facebookId, int bestHeight, int highscore)
+	{
+		var user = ParseFacebookUtils.LogInAsync(facebookId, "token", DateTime.UtcNow.AddDays(1)).Result;
+		user["facebookId"] = facebookId;
+		user["bestHeight"] = bestHeight;
+		user["highscore"] = highscore;
+		user.SaveAsync().Wait();
+		ParseUser.LogOut();
+	}
+
+	static void SignInWithFriends()
+	{
+		FB.SetTestUser("10", "Ann", ("11", "Bob"), ("12", "Cat"), ("13", "Dan"), ("14", "Eve"), ("15", "Fay"), ("16", "Gus"), ("17", "Hal"));
+		int[] heights = { 300, 250, 180, 90, 60, 40 };
+		for (int i = 0; i < heights.Length; i++)
+			StoreUser((11 + i).ToString(), heights[i], 1000 - heights[i]);
+		PlayerPrefs.SetInt("bestHeight", 20);
+		PlayerPrefs.SetInt("highscore", 900);
+	}
+
+	static ParseUser StoredUser(string facebookId)
+	{
+		return ParseUser.Query.WhereEqualTo("facebookId", facebookId).FirstAsync().Result;
+	}
+
+	[Fact]
+	public void HighscoreScreenOfflineListsTheDefaultProfilesWithTheHint()
+	{
+		PlayerPrefs.SetInt("bestHeight", 150);
+		PlayerPrefs.SetInt("highscore", 600);
+		Build();
+		ShowHighscores();
+		var screen = Scene.screenHighscore;
+
+		Assert.Equal("1 Spiker 200 m, 2 Player 150 m *, 3 Gummy 100 m", Rows());
+		Assert.Equal("spiker", screen.highscoreEntries[0].uiTexture.mainTexture.name);
+		var hint = screen.GetComponentInChildren<HighscoreInfo>().GetComponent<UILabel>();
+		Assert.True(hint.enabled);
+		Assert.Equal("not logged in to facebook\nlogin to see highscores", hint.text);
+		Assert.True(screen.btnFacebook.gameObject.activeSelf);
+
+		Tap(screen.btnScore);
+		Assert.Equal("1 Player 600 *, 2 Spiker 500, 3 Gummy 250", Rows());
+		Tap(screen.btnWorld);
+		Assert.Equal("1 Player 600 *", Rows());
+	}
+
+	[Fact]
+	public void HighscoreScreenListsFriendsAndTheWorldFromTheBackend()
+	{
+		SignInWithFriends();
+		StoreUser("99", 500, 100);
+		Build();
+		Connect();
+		ShowHighscores();
+		var screen = Scene.screenHighscore;
+
+		// Hal has never played (no Parse user): left out; Gummy and Spiker stay; focused on the player at 9 of 9
+		Assert.Equal("4 Dan 180 m, 5 Gummy 100 m, 6 Eve 90 m, 7 Fay 60 m, 8 Gus 40 m, 9 Ann 20 m *", Rows());
+		Assert.Equal("13 picture", screen.highscoreEntries[0].uiTexture.mainTexture.name);
+		Assert.False(screen.GetComponentInChildren<HighscoreInfo>().GetComponent<UILabel>().enabled);
+		Assert.True(screen.btnInvite.gameObject.activeSelf);
+
+		// the world by height: everyone on Parse, the player 8th of 8, names asked from Facebook
+		Tap(screen.btnWorld);
+		Assert.Equal("3 Cat 250 m, 4 Dan 180 m, 5 Eve 90 m, 6 Fay 60 m, 7 Gus 40 m, 8 Ann 20 m *", Rows());
+		Tap(screen.btnTop);
+		Assert.Equal("1  500 m, 2 Bob 300 m, 3 Cat 250 m, 4 Dan 180 m, 5 Eve 90 m, 6 Fay 60 m", Rows());
+		Tap(screen.btnScore);
+		Assert.Equal("1 Gus 960, 2 Fay 940, 3 Eve 910, 4 Ann 900 *, 5 Dan 820, 6 Cat 750", Rows());
+	}
+
+	[Fact]
+	public void HighscorePagingStopsAtTheEndsOfTheList()
+	{
+		SignInWithFriends();
+		Build();
+		Connect();
+		ShowHighscores();
+		var screen = Scene.screenHighscore;
+		var disabled = UIButtonAdjustable.State.Disabled;
+
+		// at the bottom: down and focus are off, top and up on
+		Assert.Equal(disabled, screen.btnDown.state);
+		Assert.Equal(disabled, screen.btnFocus.state);
+		Assert.NotEqual(disabled, screen.btnTop.state);
+		Tap(screen.btnUp);
+		Assert.StartsWith("3 Spiker 200 m,", Rows());
+		Assert.NotEqual(disabled, screen.btnDown.state);
+		Assert.NotEqual(disabled, screen.btnFocus.state);
+
+		Tap(screen.btnTop);
+		Assert.Equal("1 Bob 300 m, 2 Cat 250 m, 3 Spiker 200 m, 4 Dan 180 m, 5 Gummy 100 m, 6 Eve 90 m", Rows());
+		Assert.Equal(disabled, screen.btnTop.state);
+		Assert.Equal(disabled, screen.btnUp.state);
+		Tap(screen.btnDown);
+		Assert.StartsWith("2 Cat 250 m,", Rows());
+		Tap(screen.btnFocus);
+		Assert.EndsWith("9 Ann 20 m *", Rows());
+	}
+
+	[Fact]
+	public void RefusedSignInLeavesThePlayerOffline()
+	{
+		Build();
+		Connect();
+		Assert.False(Scene.connection.isConnected);
+		Assert.False(Scene.connection.isConnecting);
+		Assert.Empty(ParseUser.Query.FindAsync().Result);
+		ShowHighscores();
+		Assert.Equal("1 Spiker 200 m, 2 Gummy 100 m, 3 Player 0 m *", Rows());
+	}
+
+	[Fact]
+	public void AnalyticsSendsTheGamesDesignEvents()
+	{
+		Build();
+		var mission = Scene.Obj("Mission", null, typeof(Mission)).AddComponent<MissionConditionShieldKill>();
+		mission.amount = 1;
+		EngineLoop.Run(() =>
+		{
+			mission.GetComponent<Mission>().StartMission();
+			EventManager.FirePowerupPickup(Vector2.zero, UpgradeType.Magnet, false);
+			EventManager.FirePowerupPickup(Vector2.zero, UpgradeType.Shield, true);
+			EventManager.FireItemHit(KillType.Shield, 0f);
+			SaveManager.inst.SetUnlockedLevel(UpgradeType.Luck, 2);
+			EventManager.FireStartShortcut(50);
+			EventManager.FireGameOver(KillType.GrowPlantLeft);
+			SaveManager.inst.xp += 120;
+		});
+		Assert.Equal(new[] { "PowerupPickup:Magnet", "MissionComplete:destroy an enemy using the shield upgrade", "Upgrade:Luck:2", "ShortcutUsed:050", "Death:KilledBy:GrowPlantLeft", "LevelUp:01" },
+			GA.Events.Select(e => e.name));
+	}
+}
