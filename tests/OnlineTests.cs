@@ -150,6 +150,82 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void GiftsFromFriendsAreCollectedIntoGummyAndGivenBack()
+	{
+		SignInWithFriends();
+		PlayerPrefs.SetInt("upgradeLevel" + (int)UpgradeType.Friends, 0);
+		PlayerPrefs.SetInt("gummy", 30);
+		foreach (var from in new[] { ("11", 5), ("12", 7) })
+		{
+			var gift = new ParseObject("GummyGift");
+			gift["from"] = from.Item1;
+			gift["to"] = "10";
+			gift["amount"] = from.Item2;
+			gift.SaveAsync().Wait();
+		}
+		Build();
+		Connect();
+
+		// fetched and taken off the server: the Gift screen shows them
+		Assert.Equal(12, ProfileManager.inst.giftAmount);
+		Assert.Empty(ParseObject.GetQuery("GummyGift").FindAsync().Result);
+		EngineLoop.Run(() => Scene.screenManager.ShowScreen(ScreenType.Gift));
+		EngineLoop.RunSeconds(1);
+		var screen = Scene.screenManager.screenGift;
+		Assert.Equal("Your friends collected\n[FE8E21]12[-] gummy for you!", screen.lblInfo.text);
+		Assert.Equal(new[] { "5", "7" }, screen.lblAmounts.Where(l => l.transform.parent.gameObject.activeSelf).Select(l => l.text));
+
+		Scene.Click(screen.goBtnCollect.GetComponent<UIButtonAdjustable>());
+		EngineLoop.RunSeconds(2);
+		Assert.Equal(42, SaveManager.inst.gummy);
+		Assert.Equal(0, ProfileManager.inst.giftAmount);
+		Assert.Contains(("Gift:Receive", (float?)12), GA.Events);
+
+		// a friend picked up in a run gets a gift at the run's end; a second one adds to it
+		var friend = ProfileManager.inst.GetFriendForPickup();
+		for (int run = 1; run <= 2; run++)
+		{
+			ProfileManager.inst.GiftFriend(friend, 2);
+			EngineLoop.Run(() => ProfileManager.inst.GiftFriendsToServer());
+			EngineLoop.RunFrames(2);
+			var pushed = ParseObject.GetQuery("GummyGift").WhereEqualTo("from", "10").WhereEqualTo("to", friend.facebookId).FindAsync().Result.Single();
+			Assert.Equal(2 * run, pushed.Get<int>("amount"));
+		}
+	}
+
+	[Fact]
+	public void ProgressIsStoredOnParseAndLoadedBackForAReturningPlayer()
+	{
+		FB.SetTestUser("10", "Ann");
+		var progress = new[] { ("bestHeight", 150), ("highscore", 600), ("playerLevel", 2), ("xp", 30), ("gummy", 400), ("activeMission0", 4), ("activeMission1", 5), ("activeMission2", 6), ("upgradeLevel2", 1) };
+		foreach (var p in progress)
+			PlayerPrefs.SetInt(p.Item1, p.Item2);
+		Build();
+		Connect();
+
+		// a new Parse user gets this device's progress
+		var user = StoredUser("10");
+		Assert.Equal(new[] { 150, 600, 2, 30, 400, 4, 5, 6, 1, -1 }, new[] { "bestHeight", "highscore", "playerLevel", "xp", "gummy", "mission0", "mission1", "mission2", "upgradeLevel2", "upgradeLevel4" }.Select(k => user.Get<int>(k)));
+		Assert.Equal("10", SaveManager.inst.linkedFacebookId);
+
+		// on a wiped device the returning player's progress comes back
+		EngineLoop.Run(() => Scene.connection.Logout());
+		PlayerPrefs.DeleteAll();
+		Connect();
+		Assert.True(Scene.connection.isConnected);
+		foreach (var p in progress)
+			Assert.Equal(p.Item2, PlayerPrefs.GetInt(p.Item1, -9));
+
+		// a device linked to another account takes the server's records even when its own are better
+		EngineLoop.Run(() => Scene.connection.Logout());
+		PlayerPrefs.SetString("linkedFacebookId", "20");
+		PlayerPrefs.SetInt("bestHeight", 900);
+		Connect();
+		Assert.Equal(150, SaveManager.inst.bestHeight);
+		Assert.Equal(150, StoredUser("10").Get<int>("bestHeight"));
+	}
+
+	[Fact]
 	public void RefusedSignInLeavesThePlayerOffline()
 	{
 		Build();

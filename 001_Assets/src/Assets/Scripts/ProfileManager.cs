@@ -89,7 +89,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		_fetchingGifts = true;
 		
 		Singleton<ParseManager>.inst.FetchGifts((success) => {
-			_fetchingGifts = false;
+			Singleton<ParseManager>.inst.RemoveGifts((hasGifts) => _fetchingGifts = false);
 		});
 	}
 
@@ -252,9 +252,7 @@ public class ProfileManager : Singleton<ProfileManager>
 		Singleton<SaveManager>.inst.playerLevel = user.Get<int>("playerLevel");
 		Singleton<SaveManager>.inst.xp = user.Get<int>("xp");
 
-		Singleton<SaveManager>.inst.activeMissions[0] = user.Get<int>("mission0");
-		Singleton<SaveManager>.inst.activeMissions[1] = user.Get<int>("mission1");
-		Singleton<SaveManager>.inst.activeMissions[2] = user.Get<int>("mission2");
+		Singleton<SaveManager>.inst.activeMissions = new int[] { user.Get<int>("mission0"), user.Get<int>("mission1"), user.Get<int>("mission2") };
 
 		Singleton<SaveManager>.inst.gummy = user.Get<int>("gummy");
 
