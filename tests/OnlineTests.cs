@@ -226,15 +226,21 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void RefusedSignInLeavesThePlayerOffline()
+	public void RefusedSignInLeavesThePlayerOfflineUntilTheFacebookButton()
 	{
+		PlayerPrefs.SetInt("bestHeight", 20);
 		Build();
 		Connect();
 		Assert.False(Scene.connection.isConnected);
 		Assert.False(Scene.connection.isConnecting);
 		Assert.Empty(ParseUser.Query.FindAsync().Result);
+
 		ShowHighscores();
-		Assert.Equal("1 Spiker 200 m, 2 Gummy 100 m, 3 Player 0 m *", Rows());
+		FB.SetTestUser("10", "Ann", ("11", "Bob"));
+		StoreUser("11", 300, 700);
+		Tap(Scene.screenHighscore.btnFacebook);
+		Assert.True(Scene.connection.isConnected);
+		Assert.Equal("1 Bob 300 m, 2 Spiker 200 m, 3 Gummy 100 m, 4 Ann 20 m *", Rows());
 	}
 
 	[Fact]
