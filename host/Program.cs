@@ -19,6 +19,7 @@ static class Program
 		EventManager.onResumeGame += () => Print("state Playing (resumed)");
 		EventManager.onGameOver += k => Print("state GameOver: " + k);
 		EventManager.onGameResult += () => Print("state Result: height " + SessionData.inst.heightReached + " m, score " + SessionData.inst.score + ", gummy " + SaveManager.inst.gummy);
+		ZoneWallDataManager.onHeightIncrease += top => Print("cave built to " + top + " m");
 		EventManager.onConnectionComplete += ok => Print(ok ? "connected" : "not connected (offline)");
 
 		Until(() => Shown(ScreenType.MainMenu), 600);

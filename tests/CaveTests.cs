@@ -207,4 +207,111 @@ public class CaveTests
 		Assert.Empty(Active<PickupModel>());
 		Assert.Equal(-1f, Scene.zoneWallData.GetXLeft(10f));
 	}
+
+	// J21: the mesh tools on their own objects, as the debug scenes held them (the scene gives the materials).
+	[Fact]
+	public void GridSpriteTesterMeshesTheSpritesTextureRectAndTheShadowCopiesIt()
+	{
+		Scene.Build();
+		SpriteRenderer source = null;
+		GridSpriteTester tester = null;
+		SpriteShadow shadow = null;
+		EngineLoop.LoadScene(() =>
+		{
+			tester = new GameObject("GridSprite").AddComponent<GridSpriteTester>();
+			tester.widthSegments = 2;
+			tester.heightSegments = 3;
+			source = Scene.Obj("Source", tester.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			source.sprite = UnityEngine.Sprite.Create(Scene.Tex("atlas", 128, 64), new Rect(64, 0, 64, 64), new Vector2(0.5f, 0.5f));
+			source.sharedMaterial = MaterialManager.inst.spritesDefault;
+			tester.spriteRenderer = source;
+			shadow = Scene.Obj("Shadow", tester.transform).AddComponent<SpriteShadow>();
+			shadow.generatedSprite = tester.GetComponent<GeneratedSprite>();
+			shadow.color = Color.black;
+		});
+		EngineLoop.RunFrame();
+		var mesh = tester.GetComponent<MeshFilter>().mesh;
+		Assert.Equal(3 * 4, mesh.vertexCount);
+		Assert.Equal(0.5f, mesh.uv.Min(uv => uv.x), 4);
+		Assert.Equal(1f, mesh.uv.Max(uv => uv.x), 4);
+		Assert.Equal(0.64f, mesh.bounds.size.x, 4);
+		Assert.True(source == null);
+
+		Assert.Equal(mesh.vertices, shadow.GetComponent<MeshFilter>().mesh.vertices);
+		Assert.Equal(-1, shadow.GetComponent<MeshRenderer>().sortingOrder);
+		Assert.Equal(Color.black, shadow.GetComponent<MeshRenderer>().material.color);
+		Assert.Equal(tester.transform.position + Vector3.one - Vector3.forward, shadow.transform.position);
+	}
+
+	[Fact]
+	public void WallTesterRegeneratesItsWallFromTheFormula()
+	{
+		Scene.Build();
+		var wallData = Scene.Wall(3f, 0.05f, WallType.Rock);
+		EngineLoop.LoadScene(() =>
+		{
+			var tester = new GameObject("WallTest", typeof(Recyclable), typeof(Wall)).AddComponent<WallTester>();
+			tester.wall = tester.GetComponent<Wall>();
+			tester.wallData = wallData;
+		});
+		EngineLoop.RunFrames(2);
+		var wall = UnityEngine.Object.FindObjectsOfType<WallTester>().Single().wall;
+		Assert.Equal(3 * (10 * 4 + 1), wall.GetComponent<MeshFilter>().mesh.vertexCount);
+		Assert.Equal(-wallData.wallFormula.GetXPos(7.5f), wall.edgePoints[30].x, 4);
+		Assert.Equal(wall.edgePoints[30].x, wall.GetComponent<MeshFilter>().mesh.vertices[30 * 3 + 2].x, 4);
+	}
+
+	[Fact]
+	public void TiledLineTesterStretchesCapsAndCentresAlongItsHandlesByTheGuiButtons()
+	{
+		Scene.Build();
+		GameObject go = null;
+		EngineLoop.LoadScene(() =>
+		{
+			go = new GameObject("TiledLineTest");
+			var pool = go.AddComponent<TiledLinePool>();
+			Scene.Obj("Source", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sharedMaterial = MaterialManager.inst.spritesDefault;
+			pool.sprtLeft = Scene.Sprite("left", 100, 32);
+			pool.sprtCenter = Scene.Sprite("centre", 100, 32);
+			pool.sprtRight = Scene.Sprite("right", 100, 32);
+			pool.sprtLeftPool = new RecyclablePrefab { count = 3 };
+			pool.sprtRightPool = new RecyclablePrefab { count = 3 };
+			pool.sprtCenterPool = new RecyclablePrefab { count = 12 };
+			go.AddComponent<TiledLineTester>().recyclablePrefab = Scene.Pool(Scene.Prefab("TiledLine", typeof(TiledLine), typeof(Recyclable)), go.transform, 1);
+		});
+		EngineLoop.RunFrames(2);
+		var tiled = go.GetComponentInChildren<TiledLine>();
+		Assert.False(tiled.isGenerated);
+
+		GUILayout.Click("Generate");
+		EngineLoop.RunFrame();
+		// 10 units: two 1-unit caps and 8 centres, the strip's lower edge on the line (left anchor)
+		var parts = tiled.GetComponentsInChildren<SpriteLine>();
+		Assert.Equal(10, parts.Length);
+		Assert.Equal(-4f, tiled.centerStart.x, 3);
+		Assert.Equal(4f, tiled.centerEnd.x, 3);
+		var left = parts.Select(p => p.GetComponent<MeshFilter>().mesh).Single(m => m.vertices[0].x < -4.9f);
+		Assert.Equal(new Vector3(-5f, 0f, 0f), left.vertices[0]);
+		Assert.Equal(0.32f, (left.vertices[1] - left.vertices[0]).magnitude, 4);
+
+		GUILayout.Click("Clear");
+		EngineLoop.RunFrame();
+		Assert.False(tiled.isGenerated);
+		Assert.Equal(2, tiled.GetComponentsInChildren<SpriteLine>().Length);
+
+		GUILayout.Click("Generate");
+		EngineLoop.RunFrame();
+		GUILayout.Click("ToggleDynamic [static]");
+		EngineLoop.RunFrames(30);
+		Assert.True(tiled.isDynamic);
+		var end = go.GetComponentsInChildren<Transform>().Single(t => t.name == "Handle 01");
+		Assert.Equal(Mathf.Sin(5f + Time.time), end.position.y, 4);
+		Assert.Equal(end.position.y, tiled.line[1].y, 4);
+
+		GUILayout.Click("ToggleSinus [enabled]");
+		EngineLoop.RunFrame();
+		float y = end.position.y;
+		EngineLoop.RunFrames(10);
+		Assert.Equal(y, end.position.y);
+	}
 }
