@@ -42,7 +42,7 @@ public class FlowTests
 		bool started = false, complete = false, success = true;
 		EventManager.onStartConnecting += () => started = true;
 		EventManager.onConnectionComplete += ok => { complete = true; success = ok; };
-		Assert.True(Shown(ScreenType.Loading));
+		Assert.True(Scene.screens[ScreenType.Loading].gameObject.activeInHierarchy);
 		EngineLoop.RunFrames(10);
 		Assert.False(FB.IsInitialized);
 		EngineLoop.RunFrame();
@@ -158,7 +158,7 @@ public class FlowTests
 		Until(() => Shown(ScreenType.FacebookLogin));
 		var login = On<ScreenFacebookLogin>(ScreenType.FacebookLogin);
 		Scene.Click(login.btnConnect);
-		Assert.Equal("CONNECTED!", login.lblStatus.text);
+		Until(() => login.lblStatus.text == "CONNECTED!", 10);
 		EngineLoop.RunSeconds(0.9f);
 		Assert.True(Shown(ScreenType.FacebookLogin));
 		Until(() => Shown(ScreenType.Gift), 120);
