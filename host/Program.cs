@@ -7,11 +7,13 @@ using UnityEngine;
 static class Program
 {
 	static int _frame;
+	static ScreenType? _shown;
 
 	static void Main(string[] args)
 	{
 		Scene.Build();
-		ScreenManager.onShowComplete += s => Print("screen " + s);
+		ScreenManager.onShowComplete += s => { _shown = s; Print("screen " + s); };
+		ScreenManager.onHideStart += s => _shown = null;
 		EventManager.onMainMenu += () => Print("state MainMenu");
 		EventManager.onStartGame += () => Print("state Ready");
 		EventManager.onIntroStart += () => Print("state Intro");
@@ -43,8 +45,7 @@ static class Program
 
 	static bool Shown(ScreenType type)
 	{
-		var screen = Scene.screens[type];
-		return screen.gameObject.activeInHierarchy && screen.uiHider.isShowing;
+		return _shown == type;
 	}
 
 	static bool Until(Func<bool> done, int maxFrames)
