@@ -104,6 +104,9 @@ public class PlayerModel : MonoBehaviour
 			case UpgradeType.Sticky:
 				powerupSticky.StartPowerup(partOfSuper);
 				break;
+			case UpgradeType.Super:
+				powerupSuper.StartPowerup(partOfSuper);
+				break;
 		}
 
 		_powerupActive = true;

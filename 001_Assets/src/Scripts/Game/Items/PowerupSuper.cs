@@ -11,6 +11,14 @@ public class PowerupSuper : MonoBehaviour {
     // State
     private bool _isVisible;
     
+    #region Public
+    
+    public void StartPowerup(bool partOfSuper) {
+        enabled = true;
+    }
+    
+    #endregion
+    
     #region Monobehaviour
     
     void Awake() {
