@@ -20,6 +20,9 @@ static class Program
 		EventManager.onGameOver += k => Print("state GameOver: " + k);
 		EventManager.onGameResult += () => Print("state Result: height " + SessionData.inst.heightReached + " m, score " + SessionData.inst.score + ", gummy " + SaveManager.inst.gummy);
 		EventManager.onConnectionComplete += ok => Print(ok ? "connected" : "not connected (offline)");
+		EventManager.onPlayerJump += () => Print("jump from height " + Scene.player.position.y.ToString("0.0"));
+		EventManager.onPlayerLand += c => Print("landed on " + c.collider.tag + " at height " + Scene.player.position.y.ToString("0.0"));
+		EventManager.onPlayerBounce += () => Print("bounce");
 
 		Until(() => Shown(ScreenType.MainMenu), 600);
 		Scene.Click(Scene.screenMainMenu.btnPlay);
@@ -31,7 +34,45 @@ static class Program
 			Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
 		}
 		Run(120);
+		Play(3600);
 		EngineLoop.Quit();
+	}
+
+	// The player's side and the engine's contacts: a drag whenever the jelly rests, the walls it flies into
+	// (it slides along them unless it sticks), the plants' kill triggers when they reach it.
+	static void Play(int maxFrames)
+	{
+		bool over = false;
+		EventManager.onGameOver += k => over = true;
+		var body = Scene.player.GetComponent<Rigidbody2D>();
+		var main = Scene.player.FindChild("MainCollider").GetComponent<Collider2D>();
+		for (int i = 0; i < maxFrames && !over; i++)
+		{
+			Vector2 pos = Scene.player.position;
+			if (Player.inst.IsResting())
+			{
+				var pull = new Vector2(Mathf.Sign(pos.x) * 0.8f, -1.6f);
+				foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+				{
+					Input.SetTouches(new Touch { fingerId = 1, phase = phase, position = Camera.main.WorldToScreenPoint(phase == TouchPhase.Began ? pos : pos + pull) });
+					Run(1);
+				}
+				Run(30);
+				continue;
+			}
+			var hit = Physics2D.Raycast(pos, body.velocity, 0.6f, 1 << 10);
+			if (hit.collider != null && Vector2.Dot(body.velocity, hit.normal) < 0f)
+				EngineLoop.Run(() =>
+				{
+					main.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(hit.collider, main, hit.point, hit.normal));
+					body.velocity -= Vector2.Dot(body.velocity, hit.normal) * hit.normal;
+				});
+			foreach (var plant in Scene.growPlants)
+				foreach (var trigger in plant.GetComponentsInChildren<GrowPlantTrigger>())
+					if (!over && trigger.collider2D.enabled && Vector2.Distance(trigger.transform.position, pos) < 0.6f)
+						EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", main));
+			Run(1);
+		}
 	}
 
 	static bool Shown(ScreenType type)
