@@ -169,6 +169,7 @@ public class MissionManager : Singleton<MissionManager>
 
 	private void OnLaunch()
 	{
+		SetupMissions();
 		// start the missions
         for (int i = 0; i < _activeMissions.Length; i++)
         {

@@ -72,7 +72,7 @@ public class UpgradeManager : Singleton<UpgradeManager>
     {
         int num = 0;
         int unlockedLevel = SaveManager.inst.GetUnlockedLevel(UpgradeType.UpgradeTime);
-        if (unlockedLevel > 0)
+        if (unlockedLevel >= 0)
         {
             num = unlockedLevel + 1;
         }
