@@ -19,6 +19,8 @@ static class Program
 		EventManager.onResumeGame += () => Print("state Playing (resumed)");
 		EventManager.onGameOver += k => Print("state GameOver: " + k);
 		EventManager.onGameResult += () => Print("state Result: height " + SessionData.inst.heightReached + " m, score " + SessionData.inst.score + ", gummy " + SaveManager.inst.gummy);
+		EventManager.onMissionComplete += m => Print("mission complete: " + m.GetText(false) + " (+" + m.xp + " xp)");
+		SaveManager.onPlayerLevelChanged += level => Print("level " + level + ": " + (UpgradeType)level + " unlocked");
 		EventManager.onConnectionComplete += ok => Print(ok ? "connected" : "not connected (offline)");
 
 		Until(() => Shown(ScreenType.MainMenu), 600);

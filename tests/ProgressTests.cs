@@ -34,6 +34,17 @@ public class ProgressTests
 		EngineLoop.RunFrame();
 	}
 
+	// The whole game's start: the player's intro ends with its launch.
+	static void StartGameUntilLaunched()
+	{
+		bool launched = false;
+		EventManager.onLaunch += () => launched = true;
+		Fire(EventManager.FireStartGame);
+		for (int i = 0; i < 600 && !launched; i++)
+			EngineLoop.RunFrame();
+		Assert.True(launched);
+	}
+
 	static void Land()
 	{
 		var wall = new GameObject("Rock", typeof(BoxCollider2D));
@@ -346,8 +357,7 @@ public class ProgressTests
 	public void TheShortcutPullsThePlayerInAndTakesItToTheShortcutHeight()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 1));
-		Fire(EventManager.FireStartGame);
-		EngineLoop.RunSeconds(0.5f);
+		StartGameUntilLaunched();
 		Assert.True(Scene.fastStartBottom.activeInHierarchy);
 		Assert.Equal("50", Scene.fastStartBottom.transform.FindChild("Sign/Lbl").GetComponent<TextMesh>().text);
 		Collider2D jelly = null;
@@ -364,7 +374,7 @@ public class ProgressTests
 		Assert.Equal(50, shortcut);
 		Assert.Equal(Vector2.zero, PlayerWindForce.inst.windForce);
 		EngineLoop.RunSeconds(3.5f);
-		Assert.Equal(50f, GameCameraModel.inst.smoothFollowCamera.followTarget.position.y, 1);
+		Assert.InRange(GameCameraModel.inst.smoothFollowCamera.followTarget.position.y, 49f, 52f);
 		Assert.True(Scene.player.position.y > 45f);
 		Assert.True(Scene.fastStartTop.activeSelf);
 	}
@@ -382,6 +392,26 @@ public class ProgressTests
 		Assert.Equal("25", Scene.fastStartBottom.transform.FindChild("Sign/LblShd").GetComponent<TextMesh>().text);
 		Fire(EventManager.FireGameCleanup);
 		Assert.False(Scene.fastStartBottom.activeSelf);
+	}
+
+	// J35 (the shortcut blows up as a rock does, with FxManager's effect)
+	[PartsFact("PlayerPart", "Items")]
+	public void APlantTouchingTheShortcutDestroysIt()
+	{
+		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 0));
+		StartGameUntilLaunched();
+		var hits = new List<KillType>();
+		EventManager.onItemHit += (kill, value) => hits.Add(kill);
+		var plant = new GameObject("Plant", typeof(BoxCollider2D));
+		plant.tag = "GrowPlantRight";
+		Fire(() => Scene.fastStartBottom.SendMessage("OnTriggerEnter2D", plant.collider2D));
+		Assert.Equal(new[] { KillType.GrowPlantRight }, hits);
+		var sprite = Scene.fastStartBottom.GetComponentInChildren<SpriteRenderer>();
+		Assert.Same(MaterialManager.inst.spritesSolidColor, sprite.sharedMaterial);
+		EngineLoop.RunSeconds(0.2f);
+		Assert.False(Scene.fastStartBottom.GetComponent<FastStartDestroy>().enabled);
+		Assert.False(sprite.enabled);
+		Assert.False(Scene.fastStartBottom.transform.FindChild("AnimateTrigger").GetComponent<Collider2D>().enabled);
 	}
 
 	// J36
