@@ -441,16 +441,21 @@ public class ProgressTests
 	}
 
 	[Fact]
-	public void NewRecordsAreAnnouncedAndTipsComeInTurn()
+	public void ANewHighscoreBelowTheHeightRecordIsShownAsSuchAndTipsComeInTurn()
 	{
+		Fire(() => { SaveManager.inst.highscore = 10; SaveManager.inst.bestHeight = 8; });
 		PlayerPrefs.SetInt("tipIndex", 2);
 		StartRun();
 		Reach(7f);
 		Fire(() => EventManager.FireGameOver(KillType.Spike));
 		EngineLoop.RunSeconds(5f);
 		Assert.Equal("NEW HIGHSCORE!", Text("ScreenManager/ScreenResult/HighscoreInfo/Container/LblInfo"));
-		Assert.Equal("NEW HEIGHT RECORD!", Text("ScreenManager/ScreenResult/HeightInfo/Container/LblInfo"));
+		Assert.Equal("1 m up to reach your record!", Text("ScreenManager/ScreenResult/HeightInfo/Container/LblInfo"));
 		Assert.True(Find("ScreenManager/ScreenResult/HeightInfo/Container").gameObject.activeSelf);
+		var score = Find("HUD/Score/Container/LblScore").GetComponent<UILabel>();
+		var height = Find("HUD/HeightResult/Container/LblHeight").GetComponent<UILabel>();
+		Assert.Equal(score.color, Scene.hud.GetComponentInChildren<UIScore>().highscoreColorA);
+		Assert.Equal(Color.white, height.color);
 		Assert.Equal("[FDF68D]TIP:[-] tap the jelly while flying to collect your points at once", Text("ScreenManager/ScreenResult/EndgameTip"));
 		Fire(EventManager.FireMissionSwapComplete);
 		Assert.Equal("[FDF68D]TIP:[-] buy upgrades with your gummies", Text("ScreenManager/ScreenResult/EndgameTip"));

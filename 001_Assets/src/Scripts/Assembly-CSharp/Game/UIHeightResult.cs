@@ -68,7 +68,7 @@ public class UIHeightResult : MonoBehaviour {
         if (isResultMode)
         {
             
-            if (Singleton<SessionData>.inst.isNewHighscore)
+            if (Singleton<SessionData>.inst.isNewBestHeight)
             {
                 sprtBgA.color = highscoreColorA;
                 sprtBgB.color = highscoreColorB;
