@@ -23,6 +23,8 @@ static class Program
 		EventManager.onGameOver += k => Print("state GameOver: " + k);
 		EventManager.onGameResult += () => Print("state Result: height " + SessionData.inst.heightReached + " m, score " + SessionData.inst.score + ", gummy " + SaveManager.inst.gummy);
 		ZoneWallDataManager.onHeightIncrease += top => Print("cave built to " + top + " m");
+		EventManager.onMissionComplete += m => Print("mission complete: " + m.GetText(false) + " (+" + m.xp + " xp)");
+		SaveManager.onPlayerLevelChanged += level => Print("level " + level + ": " + (UpgradeType)level + " unlocked");
 		EventManager.onConnectionComplete += ok => Print(ok ? "connected" : "not connected (offline)");
 		EventManager.onPlayerJump += () => Print("jump from height " + Scene.player.position.y.ToString("0.0"));
 		EventManager.onPlayerLand += c => Print("landed on " + c.collider.tag + " at height " + Scene.player.position.y.ToString("0.0"));
