@@ -12,19 +12,6 @@ public class FlowTests
 		Scene.Build();
 	}
 
-	internal static bool Shown(ScreenType type)
-	{
-		var screen = Scene.screens[type];
-		return screen.gameObject.activeInHierarchy && screen.uiHider.isShowing;
-	}
-
-	internal static void Until(Func<bool> done, int maxFrames = 600)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-			EngineLoop.RunFrame();
-		Assert.True(done(), "not reached in " + maxFrames + " frames");
-	}
-
 	internal static string LogicState()
 	{
 		var machine = typeof(GameLogic).GetField("_machine", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Scene.gameLogic.GetComponent<GameLogic>());
@@ -48,7 +35,7 @@ public class FlowTests
 		EngineLoop.RunFrame();
 		Assert.True(FB.IsInitialized);
 		Assert.True(started && complete && !success);
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Assert.Equal("GLMainMenuState", LogicState());
 		Assert.True(Scene.screenMainMenu.btnFacebook.gameObject.activeSelf);
 		Assert.False(Scene.screenMainMenu.btnInvite.gameObject.activeSelf);
@@ -58,9 +45,9 @@ public class FlowTests
 	[Fact]
 	public void PlayLeadsToLoginOnceThenIntoTheRun()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Scene.Click(Scene.screenMainMenu.btnPlay);
-		Until(() => Shown(ScreenType.FacebookLogin));
+		World.Until(() => World.Shown(ScreenType.FacebookLogin));
 		Assert.Equal(ScreenType.Gift, ScreenFacebookLogin.nextScreen);
 
 		Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
@@ -75,7 +62,7 @@ public class FlowTests
 	[Fact]
 	public void PauseStopsTimeAndQuitSavesAndReturnsToTheMenu()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		SaveManager.inst.showFacebookOnPlay = false;
 		Scene.Click(Scene.screenMainMenu.btnPlay);
 		EngineLoop.RunFrames(2);
@@ -85,27 +72,27 @@ public class FlowTests
 
 		Scene.Click(pauseButton);
 		Assert.Equal(0f, Time.timeScale);
-		Until(() => Shown(ScreenType.Pause));
+		World.Until(() => World.Shown(ScreenType.Pause));
 		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnResume"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal("GLPlayingState", LogicState());
 
 		Scene.Click(pauseButton);
-		Until(() => Shown(ScreenType.Pause));
+		World.Until(() => World.Shown(ScreenType.Pause));
 		int xp = SaveManager.inst.xp;
 		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnQuit"));
 		Assert.Equal(xp + 7, SaveManager.inst.xp);
 		Assert.Equal("GLMainMenuState", LogicState());
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
 	public void AudioToggleFlipsTheSettingAndItsLabel()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnSettings"));
-		Until(() => Shown(ScreenType.Settings));
+		World.Until(() => World.Shown(ScreenType.Settings));
 		var audio = Scene.screens[ScreenType.Settings].transform.FindChild("BtnAudio");
 		var label = audio.GetComponentInChildren<UILabel>();
 		Assert.Equal("Audio: ON", label.text);
@@ -120,10 +107,10 @@ public class FlowTests
 	public void LoginAndLogoutButtonsFollowTheConnection()
 	{
 		FB.SetTestUser("100", "Jelly");
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Assert.True(Scene.connection.isConnected);
 		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnSettings"));
-		Until(() => Shown(ScreenType.Settings));
+		World.Until(() => World.Shown(ScreenType.Settings));
 		var settings = On<ScreenSettings>(ScreenType.Settings);
 		Assert.True(settings.btnLogout.gameObject.activeSelf);
 		Assert.False(settings.btnLogin.gameObject.activeSelf);
@@ -136,9 +123,9 @@ public class FlowTests
 	[Fact]
 	public void LoginScreenReportsARefusedSignIn()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Scene.Click(Scene.screenMainMenu.btnPlay);
-		Until(() => Shown(ScreenType.FacebookLogin));
+		World.Until(() => World.Shown(ScreenType.FacebookLogin));
 		var login = On<ScreenFacebookLogin>(ScreenType.FacebookLogin);
 		Assert.Equal("NOT CONNECTED", login.lblStatus.text);
 		string during = null;
@@ -152,22 +139,22 @@ public class FlowTests
 	[Fact]
 	public void LoginScreenConnectsAndMovesOnAfterASecond()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		FB.SetTestUser("100", "Jelly");
 		Scene.Click(Scene.screenMainMenu.btnPlay);
-		Until(() => Shown(ScreenType.FacebookLogin));
+		World.Until(() => World.Shown(ScreenType.FacebookLogin));
 		var login = On<ScreenFacebookLogin>(ScreenType.FacebookLogin);
 		Scene.Click(login.btnConnect);
-		Until(() => login.lblStatus.text == "CONNECTED!", 10);
+		World.Until(() => login.lblStatus.text == "CONNECTED!", 10);
 		EngineLoop.RunSeconds(0.9f);
-		Assert.True(Shown(ScreenType.FacebookLogin));
-		Until(() => Shown(ScreenType.Gift), 120);
+		Assert.True(World.Shown(ScreenType.FacebookLogin));
+		World.Until(() => World.Shown(ScreenType.Gift), 120);
 	}
 
 	[Fact]
 	public void AndroidBackOnTheMainMenuQuits()
 	{
-		Until(() => Shown(ScreenType.MainMenu));
+		World.ToMainMenu();
 		Input.PressKey(KeyCode.Escape);
 		EngineLoop.RunFrame();
 		Assert.True(Application.isQuitRequested);

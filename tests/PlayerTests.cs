@@ -22,12 +22,10 @@ public class PlayerTests
 		_follow = Scene.mainCamera.GetComponent<SmoothFollowCamera>();
 	}
 
-	// A run as GameLogic starts it, up to the launch (the start-up's main menu needs the cave: the loading screen is left out).
+	// A run as the player starts it, up to the launch.
 	void StartRun()
 	{
-		Scene.screens[ScreenType.Loading].gameObject.SetActive(false);
-		EngineLoop.RunFrame();
-		EngineLoop.Run(EventManager.FireStartGame);
+		World.StartRun();
 		EngineLoop.RunSeconds(1.2f);
 	}
 

@@ -15,9 +15,7 @@ public class ProgressTests
 	{
 		World.Fresh();
 		Scene.Build();
-		Scene.screenManager.screenLoading.enabled = false;
 		EventManager.onAddScore += (amount, combo, type) => _adds.Add(amount + " " + combo + " " + type);
-		EngineLoop.RunFrame();
 	}
 
 	static void Fire(Action fire)
@@ -25,24 +23,13 @@ public class ProgressTests
 		EngineLoop.Run(fire);
 	}
 
+	// The whole game's start from the main menu: the player's intro ends with its launch.
 	static void StartRun()
-	{
-		Fire(EventManager.FireGameCleanup);
-		Fire(EventManager.FireGameSetup);
-		Fire(EventManager.FireIntroStart);
-		Fire(EventManager.FireLaunch);
-		EngineLoop.RunFrame();
-	}
-
-	// The whole game's start: the player's intro ends with its launch.
-	static void StartGameUntilLaunched()
 	{
 		bool launched = false;
 		EventManager.onLaunch += () => launched = true;
-		Fire(EventManager.FireStartGame);
-		for (int i = 0; i < 600 && !launched; i++)
-			EngineLoop.RunFrame();
-		Assert.True(launched);
+		World.StartRun();
+		World.Until(() => launched);
 	}
 
 	static void Land()
@@ -357,7 +344,7 @@ public class ProgressTests
 	public void TheShortcutPullsThePlayerInAndTakesItToTheShortcutHeight()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 1));
-		StartGameUntilLaunched();
+		StartRun();
 		Assert.True(Scene.fastStartBottom.activeInHierarchy);
 		Assert.Equal("50", Scene.fastStartBottom.transform.FindChild("Sign/Lbl").GetComponent<TextMesh>().text);
 		Collider2D jelly = null;
@@ -399,7 +386,7 @@ public class ProgressTests
 	public void APlantTouchingTheShortcutDestroysIt()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 0));
-		StartGameUntilLaunched();
+		StartRun();
 		var hits = new List<KillType>();
 		EventManager.onItemHit += (kill, value) => hits.Add(kill);
 		var plant = new GameObject("Plant", typeof(BoxCollider2D));

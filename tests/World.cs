@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 // A fresh world for each test: the engine's objects, the game's static events and fields as they were at
 // the start, and empty stores in the server and sign-in stand-ins.
@@ -25,6 +27,34 @@ static class World
 		Parse.ParseStore.Reset();
 		FB.ResetForTests();
 		GA.Events.Clear();
-		Random.InitState(1);
+		UnityEngine.Random.InitState(1);
+	}
+
+	public static bool Shown(ScreenType type)
+	{
+		var screen = Scene.screens[type];
+		return screen.gameObject.activeInHierarchy && screen.uiHider.isShowing;
+	}
+
+	public static void Until(Func<bool> done, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++)
+			EngineLoop.RunFrame();
+		Assert.True(done(), "not reached in " + maxFrames + " frames");
+	}
+
+	// Start-up as the game runs it, to the main menu (offline unless the test signed a user in first).
+	public static void ToMainMenu()
+	{
+		Until(() => Shown(ScreenType.MainMenu));
+	}
+
+	// A run as the player starts it from the main menu, into the intro.
+	public static void StartRun()
+	{
+		ToMainMenu();
+		SaveManager.inst.showFacebookOnPlay = false;
+		Scene.Click(Scene.screenMainMenu.btnPlay);
+		EngineLoop.RunFrames(2);
 	}
 }
