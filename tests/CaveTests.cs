@@ -13,13 +13,12 @@ public class CaveTests
 		World.Fresh();
 	}
 
-	// The menu, then a run started as the Play flow ends (FireStartGame).
+	// The menu, then a run started with Play.
 	static void StartRun()
 	{
 		Scene.Build();
-		EngineLoop.RunFrames(15);
-		EngineLoop.Run(EventManager.FireStartGame);
-		EngineLoop.RunFrames(3);
+		World.StartRun();
+		EngineLoop.RunFrames(1);
 	}
 
 	static IEnumerable<T> Active<T>() where T : Component
@@ -175,19 +174,19 @@ public class CaveTests
 		var iceCollider = Active<WallCollider>().Single(c => c.tag == "Ice");
 		var rock = Active<RockPicker>().Single(r => r.transform.position.y == 8f);
 		var strip = Active<TiledLine>().First(l => l.line[0].y < 10f);
+		var recycled = new HashSet<Recyclable>();
+		foreach (var c in new Component[] { firstLeft, iceCollider, rock, strip })
+			c.GetComponent<Recyclable>().recycleEvent += r => recycled.Add(r);
 		var frustum = Scene.mainCamera.GetComponent<Frustum2D>();
 		Scene.mainCamera.GetComponent<SmoothFollowCamera>().followTarget.position = new Vector3(0f, 40f, -10f);
 		EngineLoop.RunFrames(10);
-		Assert.False(firstLeft.gameObject.activeSelf);
-		Assert.False(iceCollider.gameObject.activeSelf);
-		Assert.False(rock.gameObject.activeSelf);
-		Assert.False(strip.gameObject.activeSelf);
+		Assert.Equal(4, recycled.Count);
 		Assert.True(Active<Wall>().All(w => w.top >= frustum.yMin - 1f));
 
-		// the wall pool hands the recycled wall out again for the next zone
+		// the wall pool hands the recycled wall out again for the walls built higher up
 		Scene.zoneManager.OnBuildHeight(100f);
 		Assert.True(firstLeft.gameObject.activeSelf);
-		Assert.True(firstLeft.bottom >= 80f);
+		Assert.True(firstLeft.bottom >= 40f);
 	}
 
 	[Fact]

@@ -62,11 +62,10 @@ public class FlowTests
 	[Fact]
 	public void PauseStopsTimeAndQuitSavesAndReturnsToTheMenu()
 	{
-		World.ToMainMenu();
-		SaveManager.inst.showFacebookOnPlay = false;
-		Scene.Click(Scene.screenMainMenu.btnPlay);
-		EngineLoop.RunFrames(2);
-		EngineLoop.Run(EventManager.FireLaunch);
+		bool launched = false;
+		EventManager.onLaunch += () => launched = true;
+		World.StartRun();
+		World.Until(() => launched);
 		SessionData.inst.xpCollected = 7;
 		var pauseButton = Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>();
 

@@ -12,13 +12,11 @@ public class OnlineTests
 		World.Fresh();
 	}
 
-	// Until the cave part lands the game's main menu state cannot be entered, so the Loading screen's own
-	// connect (FB init after 10 frames, then FireMainMenu) is switched off: Connect makes its call and the
-	// menu screen is shown through ScreenManager.
+	// Start-up to the main menu (signed in when the test set a user first).
 	static void Build()
 	{
 		Scene.Build();
-		Scene.screens[ScreenType.Loading].GetComponent<ScreenLoading>().enabled = false;
+		World.ToMainMenu();
 	}
 
 	static void Connect()
@@ -29,8 +27,6 @@ public class OnlineTests
 
 	static void ShowHighscores()
 	{
-		EngineLoop.Run(() => Scene.screenManager.ShowScreen(ScreenType.MainMenu));
-		EngineLoop.RunSeconds(1);
 		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnHighscore"));
 		EngineLoop.RunSeconds(1);
 	}
@@ -260,7 +256,7 @@ public class OnlineTests
 			EventManager.FireGameOver(KillType.GrowPlantLeft);
 			SaveManager.inst.xp += 120;
 		});
-		Assert.Equal(new[] { "PowerupPickup:Magnet", "MissionComplete:destroy an enemy using the shield upgrade", "Upgrade:Luck:2", "ShortcutUsed:050", "Death:KilledBy:GrowPlantLeft", "LevelUp:01" },
-			GA.Events.Select(e => e.name));
+		Assert.Equal(new[] { "PowerupPickup:Magnet", "MissionComplete:destroy an enemy using the shield upgrade", "Upgrade:Luck:2", "ShortcutUsed:050", "Death:KilledBy:GrowPlantLeft", "Upgrade:Shield:0", "LevelUp:01" },
+			GA.Events.Select(e => e.name).ToArray());
 	}
 }

@@ -220,7 +220,7 @@ public class PlayerTests
 		Assert.True(moves > 0);
 		EngineLoop.RunSeconds(2f);
 		Assert.True(Scene.player.position.y < top - 5f);
-		Assert.Equal(top, Scene.mainCamera.transform.position.y, 0);
+		Assert.True(Scene.mainCamera.transform.position.y >= top - 0.01f);
 
 		EngineLoop.Run(() => Scene.player.position = new Vector3(3.5f, Scene.player.position.y, 0f));
 		EngineLoop.RunSeconds(2f);

@@ -15,6 +15,7 @@ public class ProgressTests
 	{
 		World.Fresh();
 		Scene.Build();
+		World.ToMainMenu();
 		EventManager.onAddScore += (amount, combo, type) => _adds.Add(amount + " " + combo + " " + type);
 	}
 

@@ -49,12 +49,17 @@ static class World
 		Until(() => Shown(ScreenType.MainMenu));
 	}
 
-	// A run as the player starts it from the main menu, into the intro.
+	// A run as the player starts it with Play (from the main menu after start-up, or again during or after a
+	// run as the result screen's Play does), into the intro.
 	public static void StartRun()
 	{
-		ToMainMenu();
+		if (Scene.screenManager.screenLoading.gameObject.activeSelf)
+			ToMainMenu();
 		SaveManager.inst.showFacebookOnPlay = false;
-		Scene.Click(Scene.screenMainMenu.btnPlay);
+		if (Shown(ScreenType.MainMenu))
+			Scene.Click(Scene.screenMainMenu.btnPlay);
+		else
+			EngineLoop.Run(Scene.screenMainMenu.Play);
 		EngineLoop.RunFrames(2);
 	}
 }
