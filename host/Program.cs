@@ -46,41 +46,61 @@ static class Program
 		}
 		Run(120);
 		Play(3600);
+		Until(() => Shown(ScreenType.Result), 600);
 		EngineLoop.Quit();
 	}
 
-	// The player's side and the engine's contacts: a drag whenever the jelly rests, the walls it flies into
-	// (it slides along them unless it sticks), the plants' kill triggers when they reach it.
+	// The player's side and the engine's contacts: a drag whenever the jelly rests; the walls it touches in flight
+	// (enter, stay while it slides along them, exit); the plants' kill triggers when they reach it.
 	static void Play(int maxFrames)
 	{
 		bool over = false;
 		EventManager.onGameOver += k => over = true;
 		var body = Scene.player.GetComponent<Rigidbody2D>();
 		var main = Scene.player.FindChild("MainCollider").GetComponent<Collider2D>();
+		Collider2D touching = null;
+		Vector2 normal = Vector2.zero;
+		int attempt = 0;
 		for (int i = 0; i < maxFrames && !over; i++)
 		{
 			Vector2 pos = Scene.player.position;
 			if (Player.inst.IsResting())
 			{
-				var pull = new Vector2(Mathf.Sign(pos.x) * 0.8f, -1.6f);
+				// aim at the other wall; a shot that a rock blocks is tried again steeper
+				touching = null;
+				var pull = new Vector2(Mathf.Sign(pos.x) * (0.8f - 0.35f * (attempt++ % 3)), -1.6f);
 				foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
 				{
 					Input.SetTouches(new Touch { fingerId = 1, phase = phase, position = Camera.main.WorldToScreenPoint(phase == TouchPhase.Began ? pos : pos + pull) });
 					Run(1);
 				}
 				Run(30);
+				if (!Player.inst.IsResting())
+					attempt = 0;
 				continue;
 			}
-			var hit = Physics2D.Raycast(pos, body.velocity, 0.6f, 1 << 10);
-			if (hit.collider != null && Vector2.Dot(body.velocity, hit.normal) < 0f)
+			var direction = touching != null ? -normal : body.velocity.normalized;
+			var hit = Physics2D.Raycast(pos, direction, (touching != null ? 1f : 0.6f) + body.velocity.magnitude / 60f, 1 << 10);
+			if (hit.collider != null && (hit.collider == touching || Vector2.Dot(body.velocity, hit.normal) < 0f))
+			{
+				string message = hit.collider == touching ? "OnCollisionStay2D" : "OnCollisionEnter2D";
+				touching = hit.collider;
+				normal = hit.normal;
 				EngineLoop.Run(() =>
 				{
-					main.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(hit.collider, main, hit.point, hit.normal));
-					body.velocity -= Vector2.Dot(body.velocity, hit.normal) * hit.normal;
+					main.gameObject.SendMessage(message, new Collision2D(hit.collider, main, hit.point, hit.normal));
+					body.velocity -= Mathf.Min(0f, Vector2.Dot(body.velocity, hit.normal)) * hit.normal;
 				});
+			}
+			else if (touching != null)
+			{
+				var left = touching;
+				touching = null;
+				EngineLoop.Run(() => main.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(left, main, pos, normal)));
+			}
 			foreach (var plant in Scene.growPlants)
 				foreach (var trigger in plant.GetComponentsInChildren<GrowPlantTrigger>())
-					if (!over && trigger.collider2D.enabled && Vector2.Distance(trigger.transform.position, pos) < 0.6f)
+					if (!over && trigger.collider2D.enabled && Vector2.Distance(trigger.transform.position, pos) < 1f)
 						EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", main));
 			Run(1);
 		}
