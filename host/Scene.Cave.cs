@@ -217,7 +217,9 @@ public static partial class Scene
 		mine.GetComponent<Mine>().psSteam = Obj("psSteam", mine.transform).AddComponent<ParticleSystem>();
 		zone.mineTrack = Track(mine, 10);
 
-		var rock = Prefab("Rock", typeof(SpriteRenderer), typeof(RockDestroy), typeof(Recyclable));
+		// contacts with the child collider reach RockDestroy through the rock's kinematic body
+		var rock = Prefab("Rock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(RockDestroy), typeof(Recyclable));
+		rock.GetComponent<Rigidbody2D>().isKinematic = true;
 		Obj("Collider", rock.transform, typeof(BoxCollider2D)).tag = "Rock";
 		Obj("RockPool", cave).AddComponent<RockPool>().rockPrefabs = new[] { Pool(rock, null, 15) };
 		zone.rockTrack = Track(Prefab("RockPicker", typeof(Recyclable), typeof(RockPicker), typeof(RecycleBelowFrustum), typeof(RecycleOnCleanup)), 15);

@@ -39,7 +39,9 @@ public static partial class Scene
 
 		PlayerPowerups();
 
+		// the jelly's reference points take its tag: pickups, hazards and the powerup item look for "PlayerJelly"
 		var jelly = Obj("Jelly", null, typeof(MeshRenderer));
+		jelly.tag = "PlayerJelly";
 		var jellySprite = jelly.AddComponent<JellySprite>();
 
 		// PlayerEyes, PlayerJellyPull and PlayerWallCollision build their machines in Start, before Player.Start

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -94,7 +93,7 @@ public class ProgressTests
 	}
 
 	// J30 (the pickup controller asks the player whether it rests)
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void GummyPickupsInOneFlightMultiplyFromTheThirdAndAreAddedOnLanding()
 	{
 		StartRun();
@@ -108,7 +107,7 @@ public class ProgressTests
 		Assert.Equal(new[] { "16 4 Gummy" }, _adds);
 	}
 
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void TwoPickupsAreNoComboAndAFriendGivesGummiesByTheFriendsLevel()
 	{
 		StartRun();
@@ -340,7 +339,7 @@ public class ProgressTests
 	}
 
 	// J35
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void TheShortcutPullsThePlayerInAndTakesItToTheShortcutHeight()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 1));
@@ -382,7 +381,7 @@ public class ProgressTests
 	}
 
 	// J35 (the shortcut blows up as a rock does, with FxManager's effect)
-	[PartsFact("PlayerPart", "Items")]
+	[Fact]
 	public void APlantTouchingTheShortcutDestroysIt()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 0));
@@ -485,17 +484,5 @@ public class ProgressTests
 		Fire(EventManager.FireGameCleanup);
 		EngineLoop.RunSeconds(1.5f);
 		Assert.False(hand.enabled);
-	}
-}
-
-// A test of a job that runs through another part of the scene (the player part for the pickups' combo and
-// the shortcut): skipped until that part is in (its partial method is then compiled into Scene).
-sealed class PartsFactAttribute : FactAttribute
-{
-	public PartsFactAttribute(params string[] parts)
-	{
-		foreach (var part in parts)
-			if (typeof(Scene).GetMethod(part, BindingFlags.NonPublic | BindingFlags.Static) == null)
-				Skip = "needs the scene's " + part + " part";
 	}
 }

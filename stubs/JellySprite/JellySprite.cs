@@ -1,8 +1,8 @@
 // Stands in for the JellySprite soft-body asset (JellySprite, ReferencePoint, JellySprite.JellyCollision2D),
 // without the soft-body physics: the jelly holds a ring of reference points (child objects of a separate root,
-// each with a Rigidbody2D and a CircleCollider2D) around a central point, and SetPosition moves the jelly and
-// puts every point back at its initial offset. A collision delivered to a point's GameObject is passed to the
-// jelly's GameObject as OnJellyCollisionEnter2D/Stay2D/Exit2D, as the asset does.
+// each with a Rigidbody2D and a CircleCollider2D, on the jelly's layer and with its tag) around a central point,
+// and SetPosition moves the jelly and puts every point back at its initial offset. A collision delivered to a
+// point's GameObject is passed to the jelly's GameObject as OnJellyCollisionEnter2D/Stay2D/Exit2D, as the asset does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -88,6 +88,7 @@ public class JellySprite : MonoBehaviour
 	{
 		GameObject pointObject = new GameObject(pointName);
 		pointObject.layer = gameObject.layer;
+		pointObject.tag = gameObject.tag;
 		pointObject.transform.parent = _pointRoot.transform;
 		pointObject.transform.position = transform.position + offset;
 		pointObject.AddComponent<Rigidbody2D>();
