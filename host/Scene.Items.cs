@@ -7,6 +7,7 @@ public static partial class Scene
 {
 	public static PowerupLauncher powerupLauncher;
 
+	// The launcher hears onStartGame before GameLogic sets the run up: the part loads before the player's.
 	static partial void Items()
 	{
 		var items = Obj("Items").transform;
@@ -46,6 +47,7 @@ public static partial class Scene
 		powerup.GetComponent<CircleCollider2D>().isTrigger = true;
 		powerup.GetComponent<CircleCollider2D>().radius = 0.5f;
 		Obj("Icon", powerup.transform, typeof(SpriteRenderer));
+		powerup.SetActive(false);
 		powerupLauncher = launcher.AddComponent<PowerupLauncher>();
 		powerupLauncher.animatorHatch = hatch;
 		powerupLauncher.animationPositions = new[] { new Vector3(-0.5f, 0f, 0f), new Vector3(0.3f, 0f, 0f), new Vector3(0.6f, 0.2f, 0f) };
