@@ -46,6 +46,7 @@ public class SpitterProjectile : MonoBehaviour
 		if(other.CompareTag("PlayerShield"))
 		{
 			DestroyProjectile();
+			EventManager.FireItemHit(KillType.Shield, 0);
 
 			PickupType pt = PickupType.GummyOne;
 
