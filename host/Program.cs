@@ -29,6 +29,8 @@ static class Program
 		EventManager.onPlayerJump += () => Print("jump from height " + Scene.player.position.y.ToString("0.0"));
 		EventManager.onPlayerLand += c => Print("landed on " + c.collider.tag + " at height " + Scene.player.position.y.ToString("0.0"));
 		EventManager.onPlayerBounce += () => Print("bounce");
+		EventManager.onPowerupPickup += (pos, type, super) => Print("powerup " + type);
+		EventManager.onItemHit += (kill, seconds) => Print("item hit by " + kill);
 
 		Until(() => Shown(ScreenType.MainMenu), 600);
 		Scene.Click(Scene.screenMainMenu.transform.FindChild("BtnHighscore"));
