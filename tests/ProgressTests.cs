@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -95,7 +94,7 @@ public class ProgressTests
 	}
 
 	// J30 (the pickup controller asks the player whether it rests)
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void GummyPickupsInOneFlightMultiplyFromTheThirdAndAreAddedOnLanding()
 	{
 		StartRun();
@@ -109,7 +108,7 @@ public class ProgressTests
 		Assert.Equal(new[] { "16 4 Gummy" }, _adds);
 	}
 
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void TwoPickupsAreNoComboAndAFriendGivesGummiesByTheFriendsLevel()
 	{
 		StartRun();
@@ -341,7 +340,7 @@ public class ProgressTests
 	}
 
 	// J35
-	[PartsFact("PlayerPart")]
+	[Fact]
 	public void TheShortcutPullsThePlayerInAndTakesItToTheShortcutHeight()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 1));
@@ -383,7 +382,7 @@ public class ProgressTests
 	}
 
 	// J35 (the shortcut blows up as a rock does, with FxManager's effect)
-	[PartsFact("PlayerPart", "Items")]
+	[Fact]
 	public void APlantTouchingTheShortcutDestroysIt()
 	{
 		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 0));
@@ -486,17 +485,5 @@ public class ProgressTests
 		Fire(EventManager.FireGameCleanup);
 		EngineLoop.RunSeconds(1.5f);
 		Assert.False(hand.enabled);
-	}
-}
-
-// A test of a job that runs through another part of the scene (the player part for the pickups' combo and
-// the shortcut): skipped until that part is in (its partial method is then compiled into Scene).
-sealed class PartsFactAttribute : FactAttribute
-{
-	public PartsFactAttribute(params string[] parts)
-	{
-		foreach (var part in parts)
-			if (typeof(Scene).GetMethod(part, BindingFlags.NonPublic | BindingFlags.Static) == null)
-				Skip = "needs the scene's " + part + " part";
 	}
 }
