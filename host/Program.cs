@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
@@ -63,6 +64,7 @@ static class Program
 		Collider2D touching = null;
 		Vector2 normal = Vector2.zero;
 		int attempt = 0;
+		var inside = new HashSet<Collider2D>();
 		for (int i = 0; i < maxFrames && !over; i++)
 		{
 			Vector2 pos = Scene.player.position;
@@ -100,10 +102,18 @@ static class Program
 				touching = null;
 				EngineLoop.Run(() => main.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(left, main, pos, normal)));
 			}
-			foreach (var plant in Scene.growPlants)
-				foreach (var trigger in plant.GetComponentsInChildren<GrowPlantTrigger>())
-					if (!over && trigger.collider2D.enabled && Vector2.Distance(trigger.transform.position, pos) < 1f)
-						EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", main));
+			// triggers the jelly is inside: its points meet pickups and powerups first, its body the rest
+			var jelly = Scene.player.GetComponent<PlayerJellySprite>().jellySprite.CentralPoint.Collider;
+			foreach (var trigger in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+			{
+				var area = trigger.bounds;
+				area.Expand(1f);
+				if (over || !trigger.enabled || !trigger.isTrigger || trigger.GetComponentInParent<Player>() != null || !area.Contains(pos) || !inside.Add(trigger))
+					continue;
+				var other = trigger.GetComponentInParent<Pickup>() != null || trigger.GetComponentInParent<Powerup>() != null ? jelly : main;
+				EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver));
+			}
+			inside.RemoveWhere(t => t == null || !t.enabled || !t.gameObject.activeInHierarchy);
 			Run(1);
 		}
 	}
