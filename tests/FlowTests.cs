@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -46,17 +47,22 @@ public class FlowTests
 	public void PlayLeadsToLoginOnceThenIntoTheRun()
 	{
 		World.ToMainMenu();
+		var tune = SoundKit.instance.playingSounds.Single(s => s.clip == AudioManager.inst.acIntroTune);
 		Scene.Click(Scene.screenMainMenu.btnPlay);
 		World.Until(() => World.Shown(ScreenType.FacebookLogin));
 		Assert.Equal(ScreenType.Gift, ScreenFacebookLogin.nextScreen);
 
+		bool launched = false;
+		EventManager.onLaunch += () => launched = true;
 		Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
 		Assert.Equal("GLReadyState", LogicState());
 		Assert.True(Scene.gameLogic.startSet.activeSelf);
 		EngineLoop.RunFrames(2);
 		Assert.Equal("GLIntroState", LogicState());
-		EngineLoop.Run(EventManager.FireLaunch);
+		Assert.True(tune.isPlaying && tune.volume < 1f);
+		World.Until(() => launched);
 		Assert.Equal("GLPlayingState", LogicState());
+		Assert.False(tune.isPlaying);
 	}
 
 	[Fact]

@@ -162,11 +162,12 @@ public class OnlineTests
 		Build();
 		Connect();
 
-		// fetched and taken off the server: the Gift screen shows them
+		// fetched and taken off the server: Play shows them on the Gift screen first (J3)
 		Assert.Equal(12, ProfileManager.inst.giftAmount);
 		Assert.Empty(ParseObject.GetQuery("GummyGift").FindAsync().Result);
-		EngineLoop.Run(() => Scene.screenManager.ShowScreen(ScreenType.Gift));
+		Scene.Click(Scene.screenMainMenu.btnPlay);
 		EngineLoop.RunSeconds(1);
+		Assert.True(World.Shown(ScreenType.Gift));
 		var screen = Scene.screenManager.screenGift;
 		Assert.Equal("Your friends collected\n[FE8E21]12[-] gummy for you!", screen.lblInfo.text);
 		Assert.Equal(new[] { "5", "7" }, screen.lblAmounts.Where(l => l.transform.parent.gameObject.activeSelf).Select(l => l.text));
@@ -176,6 +177,7 @@ public class OnlineTests
 		Assert.Equal(42, SaveManager.inst.gummy);
 		Assert.Equal(0, ProfileManager.inst.giftAmount);
 		Assert.Contains(("Gift:Receive", (float?)12), GA.Events);
+		Assert.NotEqual("GLMainMenuState", FlowTests.LogicState());
 
 		// a friend picked up in a run gets a gift at the run's end; a second one adds to it
 		var friend = ProfileManager.inst.GetFriendForPickup();
