@@ -66,6 +66,24 @@ public class FlowTests
 	}
 
 	[Fact]
+	public void TheIntroExplodesTheHoverMachineAndCleanupPutsItBack()
+	{
+		var machine = Scene.gameLogic.startSet.GetComponentInChildren<HoverExplode>(true);
+		var part = machine.transform.FindChild("Part0");
+		var start = part.position;
+		World.StartRun();
+		Assert.True(part.gameObject.activeSelf);
+		Assert.True(part.rigidbody2D.isKinematic);
+		EngineLoop.RunSeconds(3.1f);
+		Assert.True(machine.psExplode.isPlaying);
+		Assert.False(part.rigidbody2D.isKinematic);
+		Assert.NotEqual(start, part.position);
+		EngineLoop.Run(EventManager.FireGameCleanup);
+		Assert.False(part.gameObject.activeSelf);
+		Assert.Equal(start, part.position);
+	}
+
+	[Fact]
 	public void PauseStopsTimeAndQuitSavesAndReturnsToTheMenu()
 	{
 		bool launched = false;
