@@ -12,6 +12,11 @@ static class Program
 
 	static void Main(string[] args)
 	{
+		if (args.Length > 0 && args[0] == "gp1")
+		{
+			Gp1Prototype();
+			return;
+		}
 		Scene.Build();
 		ScreenManager.onShowComplete += s => { _shown = s; Print("screen " + s); };
 		ScreenManager.onHideStart += s => _shown = null;
@@ -116,6 +121,24 @@ static class Program
 			inside.RemoveWhere(t => t == null || !t.enabled || !t.gameObject.activeInHierarchy);
 			Run(1);
 		}
+	}
+
+	// The 002_Scripts jumper prototype on its own scene: the arrow keys make it jump, a wall stops it.
+	static void Gp1Prototype()
+	{
+		var body = new GameObject("gp1", typeof(Rigidbody), typeof(gp1_control)).GetComponent<Rigidbody>();
+		Run(1);
+		foreach (var key in new[] { "right", "left" })
+		{
+			Input.PressKey(key);
+			Run(1);
+			Print(key + ": velocity " + body.velocity);
+			Run(20);
+			Print("falling: velocity " + body.velocity);
+		}
+		EngineLoop.Run(() => body.SendMessage("OnCollisionEnter", new Collision()));
+		Run(5);
+		Print("after a collision: velocity " + body.velocity);
 	}
 
 	static bool Shown(ScreenType type)
