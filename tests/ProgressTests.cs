@@ -119,7 +119,7 @@ public class ProgressTests
 		Assert.Equal(new[] { "6 1 Gummy" }, _adds);
 	}
 
-	// J31
+	// J31, and J5: GameLogic from the game over to the result
 	[Fact]
 	public void GameOverTalliesTheScoreThenShowsTheResultAndSavesTheRecords()
 	{
@@ -128,6 +128,7 @@ public class ProgressTests
 		EventManager.onGameResult += () => result = true;
 		Reach(7.2f);
 		Fire(() => EventManager.FireGameOver(KillType.GrowPlantLeft));
+		Assert.Equal("GLGameOverState", FlowTests.LogicState());
 		Assert.Equal(new[] { "12 1 Jump" }, _adds);
 		EngineLoop.RunSeconds(1f);
 		Assert.False(result);
@@ -138,6 +139,7 @@ public class ProgressTests
 		Assert.Equal(12, SaveManager.inst.highscore);
 		Assert.Equal(7, SaveManager.inst.bestHeight);
 		EngineLoop.RunSeconds(0.5f);
+		Assert.Equal("GLResultState", FlowTests.LogicState());
 		Assert.True(Shown(ScreenType.Result));
 	}
 
