@@ -53,6 +53,9 @@ static class Program
 			Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
 		}
 		Run(120);
+		Scene.Click(Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>());
+		Until(() => Shown(ScreenType.Pause), 120);
+		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnResume"));
 		Play(3600);
 		Until(() => Shown(ScreenType.Result), 600);
 		EngineLoop.Quit();
