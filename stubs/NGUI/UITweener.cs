@@ -30,12 +30,6 @@ public abstract class UITweener : MonoBehaviour
 	bool _started;
 	float _delayLeft;
 
-	public float tweenFactor
-	{
-		get { return _factor; }
-		set { _factor = Mathf.Clamp01(value); }
-	}
-
 	public Direction direction
 	{
 		get { return _sign < 0 ? Direction.Reverse : Direction.Forward; }

@@ -77,11 +77,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public float aspectRatio
-	{
-		get { return _aspectRatio; }
-	}
-
 	// Sets both sides at once (for subclasses that take their size from their art).
 	protected void SetSize(int width, int height)
 	{

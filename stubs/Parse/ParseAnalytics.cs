@@ -7,11 +7,6 @@ namespace Parse
 	{
 		static int _appOpenedCount;
 
-		public static int AppOpenedCount
-		{
-			get { return _appOpenedCount; }
-		}
-
 		public static Task TrackAppOpenedAsync()
 		{
 			_appOpenedCount++;

@@ -12,17 +12,9 @@ namespace Parse
 			InvalidSessionToken = 209
 		}
 
-		readonly ErrorCode _code;
-
 		public ParseException(ErrorCode code, string message)
 			: base(message)
 		{
-			_code = code;
-		}
-
-		public ErrorCode Code
-		{
-			get { return _code; }
 		}
 	}
 }

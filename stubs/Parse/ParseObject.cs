@@ -26,11 +26,6 @@ namespace Parse
 			_className = className;
 		}
 
-		public string ClassName
-		{
-			get { return _className; }
-		}
-
 		public string ObjectId
 		{
 			get { return _objectId; }

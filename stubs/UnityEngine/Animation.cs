@@ -198,17 +198,6 @@ namespace UnityEngine
 			return index >= 0 ? _clips[index] : null;
 		}
 
-		public int GetClipCount()
-		{
-			return _clips.Count;
-		}
-
-		public bool IsPlaying(string name)
-		{
-			var state = this[name];
-			return state != null && state.enabled;
-		}
-
 		// Plays the default clip (added under its own name if it is not among the clips yet).
 		public bool Play()
 		{

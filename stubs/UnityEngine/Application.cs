@@ -46,11 +46,6 @@ namespace UnityEngine
 			Log(message);
 		}
 
-		public static void LogWarning(object message)
-		{
-			Log("Warning: " + message);
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("Error: " + message);

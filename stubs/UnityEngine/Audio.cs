@@ -57,8 +57,6 @@ namespace UnityEngine
 
 		public bool playOnAwake { get; set; } = true;
 
-		public bool mute { get; set; }
-
 		public float pitch
 		{
 			get { return _pitch; }

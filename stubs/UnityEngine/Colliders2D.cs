@@ -241,11 +241,6 @@ namespace UnityEngine
 			set { SetPath(0, value); }
 		}
 
-		public Vector2[] GetPath(int index)
-		{
-			return (Vector2[])_paths[index].Clone();
-		}
-
 		public void SetPath(int index, Vector2[] points)
 		{
 			if (index < 0)

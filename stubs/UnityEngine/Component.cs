@@ -104,8 +104,6 @@ namespace UnityEngine
 		internal bool _started;
 		internal bool _enableSent;
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Coroutines.Start(this, routine, null);
@@ -153,11 +151,6 @@ namespace UnityEngine
 		{
 			yield return new WaitForSeconds(time);
 			EngineLoop.Call(this, methodName, null);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

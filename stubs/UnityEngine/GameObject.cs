@@ -234,21 +234,6 @@ namespace UnityEngine
 			return EngineLoop.gameObjects.FirstOrDefault(g => !g._destroyed && g.activeInHierarchy && g.name == name);
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindGameObjectsWithTag(tag).FirstOrDefault();
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineLoop.gameObjects.Where(g => !g._destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
-		}
-
 		// Unity 4 shortcuts.
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }

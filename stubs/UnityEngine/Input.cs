@@ -25,7 +25,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -37,16 +36,6 @@ namespace UnityEngine
 		public static Touch[] touches
 		{
 			get { return (Touch[])_touches.Clone(); }
-		}
-
-		public static int touchCount
-		{
-			get { return _touches.Length; }
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			return _touches[index];
 		}
 
 		public static bool GetKeyDown(string name)

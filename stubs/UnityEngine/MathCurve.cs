@@ -53,11 +53,6 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
 		}
 
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
 		public Keyframe[] keys
 		{
 			get { return _keys.ToArray(); }
@@ -95,11 +90,6 @@ namespace UnityEngine
 			}
 			_keys.Insert(index, key);
 			return index;
-		}
-
-		public void RemoveKey(int index)
-		{
-			_keys.RemoveAt(index);
 		}
 
 		public float Evaluate(float time)

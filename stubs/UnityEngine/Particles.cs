@@ -35,10 +35,6 @@ namespace UnityEngine
 
 		public float startSize { get; set; } = 1f;
 
-		public float startSpeed { get; set; } = 5f;
-
-		public Color startColor { get; set; } = Color.white;
-
 		public float emissionRate { get; set; } = 10f;
 
 		public bool enableEmission { get; set; } = true;
@@ -77,16 +73,6 @@ namespace UnityEngine
 		public bool isPlaying
 		{
 			get { return _playing && !_paused && (loop || Clock() < _emitEnd + startLifetime); }
-		}
-
-		public bool isPaused
-		{
-			get { return _paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !_paused && !isPlaying; }
 		}
 
 		public int particleCount

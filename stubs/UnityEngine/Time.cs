@@ -30,11 +30,6 @@ namespace UnityEngine
 			get { return _inFixedStep ? _fixedTime : _time; }
 		}
 
-		public static float fixedTime
-		{
-			get { return _fixedTime; }
-		}
-
 		public static float realtimeSinceStartup
 		{
 			get { return _realtime; }

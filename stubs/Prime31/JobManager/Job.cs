@@ -49,11 +49,6 @@ public sealed class Job
 		_paused = true;
 	}
 
-	public void unpause()
-	{
-		_paused = false;
-	}
-
 	IEnumerator run()
 	{
 		while (_running)
