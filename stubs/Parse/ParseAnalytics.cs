@@ -1,21 +1,13 @@
-// Stands in for the Parse Unity SDK's ParseAnalytics: remembers how often the app-opened event was tracked.
+// Stands in for the Parse Unity SDK's ParseAnalytics: the app-opened event goes to no server; its task completes at once.
 using System.Threading.Tasks;
 
 namespace Parse
 {
 	public static class ParseAnalytics
 	{
-		static int _appOpenedCount;
-
 		public static Task TrackAppOpenedAsync()
 		{
-			_appOpenedCount++;
 			return Task.CompletedTask;
-		}
-
-		internal static void Clear()
-		{
-			_appOpenedCount = 0;
 		}
 	}
 }

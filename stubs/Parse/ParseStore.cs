@@ -30,7 +30,6 @@ namespace Parse
 				_nextId = 1;
 			}
 			ParseUser.LogOut();
-			ParseAnalytics.Clear();
 		}
 
 		static Dictionary<string, Record> Table(string className)
