@@ -45,19 +45,18 @@ static class Program
 		Scene.Click(Scene.screenHighscore.btnBack);
 		Until(() => Shown(ScreenType.MainMenu), 120);
 		Scene.Click(Scene.screenMainMenu.btnPlay);
-		if (Shown(ScreenType.FacebookLogin) || Until(() => Shown(ScreenType.FacebookLogin), 120))
+		Run(40);
+		if (Shown(ScreenType.FacebookLogin))
 		{
 			Scene.Click(Scene.screens[ScreenType.FacebookLogin].GetComponent<ScreenFacebookLogin>().btnConnect);
 			Run(30);
 			Print("login screen says " + Scene.screens[ScreenType.FacebookLogin].GetComponent<ScreenFacebookLogin>().lblStatus.text);
 			Scene.Click(Scene.screens[ScreenType.FacebookLogin].transform.FindChild("BtnSkip"));
 		}
-		Run(120);
-		Scene.Click(Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>());
-		Until(() => Shown(ScreenType.Pause), 120);
-		Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnResume"));
 		Play(3600);
 		Until(() => Shown(ScreenType.Result), 600);
+		Run(600);
+		Print("saved: best height " + SaveManager.inst.bestHeight + " m, highscore " + SaveManager.inst.highscore + ", gummy " + SaveManager.inst.gummy + ", xp " + SaveManager.inst.xp + ", level " + SaveManager.inst.playerLevel);
 		EngineLoop.Quit();
 	}
 
@@ -72,12 +71,20 @@ static class Program
 		Collider2D touching = null;
 		Vector2 normal = Vector2.zero;
 		int attempt = 0;
+		int landings = 0;
+		EventManager.onPlayerLand += c => landings++;
 		var inside = new HashSet<Collider2D>();
 		for (int i = 0; i < maxFrames && !over; i++)
 		{
 			Vector2 pos = Scene.player.position;
 			if (Player.inst.IsResting())
 			{
+				if (landings == 2 && attempt == 0)
+				{
+					Scene.Click(Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>());
+					Until(() => Shown(ScreenType.Pause), 120);
+					Scene.Click(Scene.screens[ScreenType.Pause].transform.FindChild("BtnResume"));
+				}
 				// aim at the other wall; a shot that a rock blocks is tried again steeper
 				touching = null;
 				var pull = new Vector2(Mathf.Sign(pos.x) * (0.8f - 0.35f * (attempt++ % 3)), -1.6f);
