@@ -17,6 +17,8 @@ static class Program
 			Gp1Prototype();
 			return;
 		}
+		// as Unity does, a script's exception is logged and the game goes on
+		EngineLoop.rethrowExceptions = false;
 		Scene.Build();
 		ScreenManager.onShowComplete += s => { _shown = s; Print("screen " + s); };
 		ScreenManager.onHideStart += s => _shown = null;

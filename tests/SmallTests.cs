@@ -216,8 +216,6 @@ public class SmallTests
 	{
 		var log = new StringWriter();
 		var console = Console.Out;
-		bool quiet = Debug.quiet;
-		Debug.quiet = false;
 		Console.SetOut(log);
 		try
 		{
@@ -231,7 +229,6 @@ public class SmallTests
 		finally
 		{
 			Console.SetOut(console);
-			Debug.quiet = quiet;
 		}
 	}
 

@@ -33,12 +33,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool quiet;
-
 		public static void Log(object message)
 		{
-			if (!quiet)
-				Console.WriteLine(message);
+			Console.WriteLine(message);
 		}
 
 		public static void Log(object message, Object context)
