@@ -86,10 +86,7 @@ public class FlowTests
 	[Fact]
 	public void PauseStopsTimeAndQuitSavesAndReturnsToTheMenu()
 	{
-		bool launched = false;
-		EventManager.onLaunch += () => launched = true;
-		World.StartRun();
-		World.Until(() => launched);
+		World.StartRunToLaunch();
 		SessionData.inst.xpCollected = 7;
 		var pauseButton = Scene.hud.FindChild("PauseBtn").GetComponentInChildren<UIButton>();
 

@@ -22,10 +22,7 @@ public class ItemsTests
 
 	static void StartRun()
 	{
-		bool launched = false;
-		EventManager.onLaunch += () => launched = true;
-		World.StartRun();
-		World.Until(() => launched);
+		World.StartRunToLaunch();
 	}
 
 	static Collider2D Jelly()

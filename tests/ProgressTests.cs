@@ -26,10 +26,7 @@ public class ProgressTests
 	// The whole game's start from the main menu: the player's intro ends with its launch.
 	static void StartRun()
 	{
-		bool launched = false;
-		EventManager.onLaunch += () => launched = true;
-		World.StartRun();
-		World.Until(() => launched);
+		World.StartRunToLaunch();
 	}
 
 	static void Land()

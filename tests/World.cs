@@ -62,4 +62,13 @@ static class World
 			EngineLoop.Run(Scene.screenMainMenu.Play);
 		EngineLoop.RunFrames(2);
 	}
+
+	// A run started with Play, up to the launch that ends the player's intro.
+	public static void StartRunToLaunch()
+	{
+		bool launched = false;
+		EventManager.onLaunch += () => launched = true;
+		StartRun();
+		Until(() => launched);
+	}
 }
