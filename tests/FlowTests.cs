@@ -119,8 +119,19 @@ public class FlowTests
 		Scene.Click(audio);
 		Assert.False(SaveManager.inst.audioEnabled);
 		Assert.Equal("Audio: OFF", label.text);
+		Assert.Equal(0f, AudioListener.volume);
 		Scene.Click(audio);
 		Assert.Equal("Audio: ON", label.text);
+		Assert.Equal(1f, AudioListener.volume);
+	}
+
+	[Fact]
+	public void StartWithAudioSavedOffIsSilent()
+	{
+		World.Fresh();
+		PlayerPrefs.SetInt("audioEnabled", 0);
+		Scene.Build();
+		Assert.Equal(0f, AudioListener.volume);
 	}
 
 	[Fact]

@@ -1,6 +1,6 @@
 // Stand-in for Unity's audio: AudioClip and AudioSource, as plain holders (no sound is made). A source keeps
 // its play state and position on the game clock (Time.time, times pitch; a clip that does not loop ends
-// after its length) and remembers every clip it was asked to play.
+// after its length) and remembers every clip it was asked to play. AudioListener.volume is the master volume.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -160,6 +160,17 @@ namespace UnityEngine
 		{
 			if (_playing && !_paused && !loop && clip != null && Current() >= clip.length)
 				Stop();
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		// The master volume of all sound, 0..1.
+		public static float volume { get; set; } = 1f;
+
+		internal static void Reset()
+		{
+			volume = 1f;
 		}
 	}
 }

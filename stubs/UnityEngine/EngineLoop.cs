@@ -155,6 +155,7 @@ namespace UnityEngine
 			Physics2D.Reset();
 			Physics.Reset();
 			GUI.Reset();
+			AudioListener.Reset();
 		}
 
 		static void RunPendingStarts()

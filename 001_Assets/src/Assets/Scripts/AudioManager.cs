@@ -23,4 +23,16 @@ public class AudioManager : Singleton<AudioManager>
 
 	protected AudioManager ()
 	{}
+
+	void Awake ()
+	{
+		OnAudioToggled(Singleton<SaveManager>.inst.audioEnabled);
+		EventManager.onAudioToggled += OnAudioToggled;
+	}
+
+	// the player's audio setting mutes or unmutes all sound
+	void OnAudioToggled (bool isEnabled)
+	{
+		AudioListener.volume = isEnabled ? 1f : 0f;
+	}
 }
