@@ -62,8 +62,8 @@ static class Program
 		EngineLoop.Quit();
 	}
 
-	// The player's side and the engine's contacts: a drag whenever the jelly rests; the walls it touches in flight
-	// (enter, stay while it slides along them, exit); the plants' kill triggers when they reach it.
+	// The player's side and the engine's contacts: a drag whenever the jelly rests; the walls and rocks it touches
+	// in flight (enter, stay while it slides along them, exit); the triggers it enters and leaves.
 	static void Play(int maxFrames)
 	{
 		bool over = false;
@@ -75,10 +75,32 @@ static class Program
 		int attempt = 0;
 		int landings = 0;
 		EventManager.onPlayerLand += c => landings++;
-		var inside = new HashSet<Collider2D>();
+		var inside = new Dictionary<Collider2D, Collider2D>();
 		for (int i = 0; i < maxFrames && !over; i++)
 		{
 			Vector2 pos = Scene.player.position;
+			// triggers the jelly is inside, resting or flying: its points meet pickups and powerups first, its body
+			// the rest; a trigger it leaves hears the exit and fires again on a later entry
+			var jelly = Scene.player.GetComponent<PlayerJellySprite>().jellySprite.CentralPoint.Collider;
+			foreach (var trigger in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+			{
+				var area = trigger.bounds;
+				area.Expand(1f);
+				Collider2D other;
+				if (over || !trigger.enabled || !trigger.isTrigger || trigger.GetComponentInParent<Player>() != null || area.Contains(pos) == inside.ContainsKey(trigger))
+					continue;
+				if (inside.TryGetValue(trigger, out other))
+				{
+					inside.Remove(trigger);
+					EngineLoop.Run(() => trigger.SendMessage("OnTriggerExit2D", other, SendMessageOptions.DontRequireReceiver));
+					continue;
+				}
+				other = trigger.GetComponentInParent<Pickup>() != null || trigger.GetComponentInParent<Powerup>() != null ? jelly : main;
+				inside[trigger] = other;
+				EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver));
+			}
+			foreach (var gone in inside.Keys.Where(t => t == null || !t.enabled || !t.gameObject.activeInHierarchy).ToList())
+				inside.Remove(gone);
 			if (Player.inst.IsResting())
 			{
 				if (landings == 2 && attempt == 0)
@@ -110,6 +132,9 @@ static class Program
 				EngineLoop.Run(() =>
 				{
 					main.gameObject.SendMessage(message, new Collision2D(hit.collider, main, hit.point, hit.normal));
+					// the other side hears it too, from its body (a rock's RockDestroy)
+					if (message == "OnCollisionEnter2D" && hit.collider.attachedRigidbody != null)
+						hit.collider.attachedRigidbody.SendMessage(message, new Collision2D(main, hit.collider, hit.point, -hit.normal), SendMessageOptions.DontRequireReceiver);
 					body.velocity -= Mathf.Min(0f, Vector2.Dot(body.velocity, hit.normal)) * hit.normal;
 				});
 			}
@@ -119,18 +144,6 @@ static class Program
 				touching = null;
 				EngineLoop.Run(() => main.gameObject.SendMessage("OnCollisionExit2D", new Collision2D(left, main, pos, normal)));
 			}
-			// triggers the jelly is inside: its points meet pickups and powerups first, its body the rest
-			var jelly = Scene.player.GetComponent<PlayerJellySprite>().jellySprite.CentralPoint.Collider;
-			foreach (var trigger in UnityEngine.Object.FindObjectsOfType<Collider2D>())
-			{
-				var area = trigger.bounds;
-				area.Expand(1f);
-				if (over || !trigger.enabled || !trigger.isTrigger || trigger.GetComponentInParent<Player>() != null || !area.Contains(pos) || !inside.Add(trigger))
-					continue;
-				var other = trigger.GetComponentInParent<Pickup>() != null || trigger.GetComponentInParent<Powerup>() != null ? jelly : main;
-				EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver));
-			}
-			inside.RemoveWhere(t => t == null || !t.enabled || !t.gameObject.activeInHierarchy);
 			Run(1);
 		}
 	}

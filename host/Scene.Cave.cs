@@ -220,7 +220,9 @@ public static partial class Scene
 		// contacts with the child collider reach RockDestroy through the rock's kinematic body
 		var rock = Prefab("Rock", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(RockDestroy), typeof(Recyclable));
 		rock.GetComponent<Rigidbody2D>().isKinematic = true;
-		Obj("Collider", rock.transform, typeof(BoxCollider2D)).tag = "Rock";
+		var rockCollider = Obj("Collider", rock.transform, typeof(BoxCollider2D));
+		rockCollider.tag = "Rock";
+		rockCollider.layer = (int)CollisionLayer.Wall;
 		Obj("RockPool", cave).AddComponent<RockPool>().rockPrefabs = new[] { Pool(rock, null, 15) };
 		zone.rockTrack = Track(Prefab("RockPicker", typeof(Recyclable), typeof(RockPicker), typeof(RecycleBelowFrustum), typeof(RecycleOnCleanup)), 15);
 

@@ -90,7 +90,7 @@ public class PlayerTests
 		Contact(Wall("Rock"), new Vector2(-3f, 2f));
 		EngineLoop.RunFrames(3);
 		Vector2 start = Scene.player.position;
-		var rock = new GameObject("Rock", typeof(BoxCollider2D)) { tag = "Rock", layer = 10 };
+		var rock = Object.FindObjectsOfType<RockDestroy>().First();
 		rock.transform.position = start + new Vector2(0.5f, 0.75f);
 		bool jumped = false;
 		EventManager.onPlayerJump += () => jumped = true;
