@@ -96,6 +96,8 @@ static class Program
 					continue;
 				}
 				other = trigger.GetComponentInParent<Pickup>() != null || trigger.GetComponentInParent<Powerup>() != null ? jelly : main;
+				if (!other.enabled)
+					continue;
 				inside[trigger] = other;
 				EngineLoop.Run(() => trigger.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver));
 			}

@@ -197,6 +197,11 @@ public static partial class Scene
 		var spitter = Hazard("Spitter", KillType.Spitter, typeof(Spitter), typeof(Animation), typeof(CircleCollider2D));
 		spitter.GetComponent<CircleCollider2D>().isTrigger = true;
 		spitter.GetComponent<Spitter>().acSpit = Clip("Spit");
+		// its looping clip spits (the Spit event) once a loop
+		var spit = new AnimationClip("Spit", 3f) { wrapMode = WrapMode.Loop };
+		spit.AddEvent(new AnimationEvent { time = 2f, functionName = "Spit" });
+		spitter.GetComponent<Animation>().AddClip(spit, "Spit");
+		spitter.GetComponent<Animation>().playAutomatically = true;
 		zone.spitterTrack = Track(spitter, 10);
 
 		zone.spikerTrack = Track(Prefab("SpikerNest", typeof(SpikerNest), typeof(Recyclable), typeof(RecycleBelowFrustum), typeof(RecycleOnCleanup)), 10);
@@ -226,10 +231,11 @@ public static partial class Scene
 		Obj("RockPool", cave).AddComponent<RockPool>().rockPrefabs = new[] { Pool(rock, null, 15) };
 		zone.rockTrack = Track(Prefab("RockPicker", typeof(Recyclable), typeof(RockPicker), typeof(RecycleBelowFrustum), typeof(RecycleOnCleanup)), 15);
 
-		var plant = Hazard("ObstaclePlant", KillType.ObstaclePlant, typeof(ObstaclePlant));
-		var plantSprite = Obj("Sprite", plant.transform, typeof(SpriteRenderer), typeof(BoxCollider2D));
-		plantSprite.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 0.5f);
-		plantSprite.GetComponent<BoxCollider2D>().isTrigger = true;
+		// the trigger on the root, where its messages reach ObstaclePlant
+		var plant = Hazard("ObstaclePlant", KillType.ObstaclePlant, typeof(BoxCollider2D), typeof(ObstaclePlant));
+		plant.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 0.5f);
+		plant.GetComponent<BoxCollider2D>().isTrigger = true;
+		Obj("Sprite", plant.transform, typeof(SpriteRenderer));
 		Obj("ObstaclePlantPool", cave).AddComponent<ObstaclePlantPool>().prefabs = new[] { Pool(plant, null, 20) };
 		zone.obstaclePlantTrack = Track(Prefab("PlantPicker", typeof(Recyclable), typeof(PlantPicker), typeof(RecycleBelowFrustum), typeof(RecycleOnCleanup)), 10);
 

@@ -170,6 +170,7 @@ public static partial class Scene
 		plant.isLeft = isLeft;
 		plant.zoneWallDataManager = walls;
 		plant.texJellyPlant = Tex("JellyPlant");
+		plant.sneakDistance = new Vector2(10f, 12f);
 		return plant;
 	}
 

@@ -317,11 +317,12 @@ public static partial class Scene
 		if (logicObject == null)
 			logicObject = Obj("GameLogic");
 		var manager = Obj("ShortcutManager").AddComponent<ShortcutManager>();
+		// the shortcut in the right wall: its pull (transform.right) and its animation go into the wall, out of the top one
 		fastStartBottom = Obj("FastStart", null, typeof(BoxCollider2D));
-		fastStartBottom.transform.position = new Vector3(-3f, 3f, 0f);
+		fastStartBottom.transform.position = new Vector3(3f, 3f, 0f);
 		fastStartBottom.GetComponent<BoxCollider2D>().isTrigger = true;
 		var attract = Obj("AttractTrigger", fastStartBottom.transform, typeof(CircleCollider2D), typeof(Trigger2DEvents));
-		attract.GetComponent<CircleCollider2D>().radius = 2f;
+		attract.GetComponent<CircleCollider2D>().radius = 3.5f;
 		attract.GetComponent<CircleCollider2D>().isTrigger = true;
 		Obj("AnimateTrigger", fastStartBottom.transform, typeof(BoxCollider2D), typeof(Trigger2DEvents)).GetComponent<BoxCollider2D>().isTrigger = true;
 		Obj("Sprite", fastStartBottom.transform, typeof(SpriteRenderer));

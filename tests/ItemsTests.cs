@@ -357,7 +357,7 @@ public class ItemsTests
 		Collide(projectile, MainCollider(), projectile.collider2D, at, Vector2.right);
 		Enter(Place(Scene.zone.spikesTrack, at).transform.FindChild("SprtSpike"), Jelly());
 		Enter(Place(Scene.zone.mineTrack, at), MainCollider());
-		Enter(Place(Scene.zone.obstaclePlantTrack, at).GetComponentInChildren<ObstaclePlant>(), Jelly());
+		Enter(Place(Scene.zone.obstaclePlantTrack, at).GetComponentInChildren<ObstaclePlant>().GetComponentInChildren<Collider2D>(), Jelly());
 		Enter(Place(Scene.zone.windBlowerTrack, at), MainCollider());
 		Assert.Equal(new[] { KillType.Spiker, KillType.Spitter, KillType.SpitterProjectile, KillType.Spike, KillType.Mine, KillType.ObstaclePlant, KillType.WindBlower }, _kills);
 	}
@@ -378,7 +378,7 @@ public class ItemsTests
 		Enter(spike.sprtSpike, Plant());
 		Enter(mine, Plant());
 		Enter(blower, Plant());
-		Enter(plant, Plant());
+		Enter(plant.GetComponentInChildren<Collider2D>(), Plant());
 		Enter(spiker, Plant());
 		Assert.Equal(5, _hits.Count(k => k == KillType.GrowPlantLeft));
 		Assert.False(mine.activeSelf);
@@ -413,13 +413,11 @@ public class ItemsTests
 	}
 
 	[Fact]
-	public void TheSpitterSpitsAndItsProjectileBreaksOnWallsAfterItsHits()
+	public void TheSpitterSpitsOnItsOwnAndItsProjectileBreaksOnWallsAfterItsHits()
 	{
 		StartRun();
 		var spitter = Place(Scene.zone.spitterTrack, new Vector2(2f, 6f), 180f).GetComponent<Spitter>();
-		EngineLoop.RunFrame();
-		EngineLoop.Run(() => spitter.SendMessage("Spit"));
-		EngineLoop.RunSeconds(0.45f);
+		EngineLoop.RunSeconds(2.5f);
 		Assert.Contains(SoundKit.instance.playedSounds, s => s.clip.name == "Spit");
 		var projectile = Object.FindObjectOfType<SpitterProjectile>();
 		Assert.Equal(-spitter.launchVelocity, projectile.rigidbody2D.velocity.x, 3);

@@ -237,7 +237,7 @@ public class PlayerTests
 		Wall("Rock");
 		var plant = Scene.growPlants[0];
 		var tip = plant.transform.FindChild("Bone29");
-		EngineLoop.Run(() => SessionData.inst.heightReached = 12f);
+		EngineLoop.Run(() => SessionData.inst.heightReached = 20f);
 		EngineLoop.RunSeconds(1.5f);
 		Assert.Equal(plant.catchUpSpeed, plant.speed);
 		EngineLoop.RunSeconds(7.5f);

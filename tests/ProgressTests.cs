@@ -352,7 +352,7 @@ public class ProgressTests
 				jelly = c;
 		var attract = Scene.fastStartBottom.transform.FindChild("AttractTrigger").gameObject;
 		Fire(() => attract.SendMessage("OnTriggerEnter2D", jelly));
-		Assert.Equal(30f, PlayerWindForce.inst.windForce.x);
+		Assert.Equal(30f * Mathf.Sign(Scene.fastStartBottom.transform.position.x - Scene.player.position.x), PlayerWindForce.inst.windForce.x);
 		int shortcut = 0;
 		EventManager.onStartShortcut += h => shortcut = h;
 		var animate = Scene.fastStartBottom.transform.FindChild("AnimateTrigger").gameObject;

@@ -1,8 +1,11 @@
 // Stand-in for Unity's legacy Animation (with AnimationState and AnimationClip) and the Mecanim Animator, as
 // plain holders (nothing is posed). The host adds clips by name; a played state runs on the game clock
 // (Time.time times its speed) and a clip that neither loops nor clamps stops at its end. Both components
-// remember what they were asked to play.
+// remember what they were asked to play. Each frame the engine's animation step plays an Animation's default
+// clip when it is enabled with playAutomatically, stops it when it is disabled, and sends a clip's events as the
+// playing state passes them.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -16,8 +19,19 @@ namespace UnityEngine
 		ClampForever = 8
 	}
 
+	public class AnimationEvent
+	{
+		// In seconds from the clip's start.
+		public float time { get; set; }
+
+		// The method the event calls on the animated GameObject.
+		public string functionName { get; set; }
+	}
+
 	public class AnimationClip : Object
 	{
+		internal readonly List<AnimationEvent> events = new List<AnimationEvent>();
+
 		public AnimationClip()
 		{
 		}
@@ -32,6 +46,11 @@ namespace UnityEngine
 		public float length { get; set; }
 
 		public WrapMode wrapMode { get; set; }
+
+		public void AddEvent(AnimationEvent evt)
+		{
+			events.Add(evt);
+		}
 	}
 
 	public class AnimationState
@@ -41,6 +60,7 @@ namespace UnityEngine
 		float _time;
 		float _stamp;
 		float _speed = 1f;
+		float _sent;
 
 		internal AnimationState(Animation animation, AnimationClip clip, string name)
 		{
@@ -93,9 +113,27 @@ namespace UnityEngine
 			}
 			set
 			{
-				_time = value;
+				_time = _sent = value;
 				_stamp = Time.time;
 			}
+		}
+
+		// Sends the clip's events that the state passed since the last step, on each loop.
+		internal void SendEvents(GameObject receiver)
+		{
+			if (!_enabled)
+				return;
+			float now = Current();
+			bool loops = Mode() == WrapMode.Loop && length > 0f;
+			foreach (var e in clip.events.ToArray())
+				for (float t = e.time + (loops ? Mathf.Floor(_sent / length) * length : 0f); t <= now; t += length)
+				{
+					if (t > _sent)
+						receiver.SendMessage(e.functionName);
+					if (!loops)
+						break;
+				}
+			_sent = now;
 		}
 
 		internal void Start()
@@ -141,9 +179,13 @@ namespace UnityEngine
 		List<string> _clipNames = new List<string>();
 		readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
 		readonly List<string> _played = new List<string>();
+		bool _wasOn;
 
 		// The default clip, played by Play().
 		public AnimationClip clip { get; set; }
+
+		// Plays the default clip whenever the component is enabled (off unless the scene sets it).
+		public bool playAutomatically { get; set; }
 
 		public WrapMode wrapMode { get; set; }
 
@@ -242,6 +284,22 @@ namespace UnityEngine
 			var state = this[name];
 			if (state != null)
 				state.Halt();
+		}
+
+		// The engine's animation step, after Update.
+		internal void Step()
+		{
+			bool on = isActiveAndEnabled;
+			if (on && !_wasOn && playAutomatically)
+				Play();
+			else if (!on && _wasOn)
+				Stop();
+			_wasOn = on;
+			if (!on)
+				return;
+			SyncStates();
+			foreach (var state in _states.Values.ToArray())
+				state.SendEvents(gameObject);
 		}
 
 		// States belong to this component (clones get their own), made from the clips it holds.

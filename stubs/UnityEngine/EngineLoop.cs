@@ -1,7 +1,7 @@
 // Not a Unity API: the engine's own loop, the host's part. RunFrame runs one frame as Unity does (fixed steps
-// with FixedUpdate and the physics step, pending Start calls, Update, coroutines, LateUpdate, OnGUI, end of
-// frame, deferred destroys); ResetWorld clears every object for a fresh test. It also delivers the lifecycle
-// messages (Awake, OnEnable, OnDisable, OnDestroy...) found by reflection on the scripts.
+// with FixedUpdate and the physics step, pending Start calls, Update, coroutines, the animation step,
+// LateUpdate, OnGUI, end of frame, deferred destroys); ResetWorld clears every object for a fresh test. It also
+// delivers the lifecycle messages (Awake, OnEnable, OnDisable, OnDestroy...) found by reflection on the scripts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -75,6 +75,8 @@ namespace UnityEngine
 			RunPendingStarts();
 			ForEachStarted("Update");
 			Coroutines.Run(Coroutine.Wait.Frame);
+			foreach (var animation in components.OfType<Animation>().ToArray())
+				animation.Step();
 			ForEachStarted("LateUpdate");
 			ForEachStarted("OnGUI");
 			Coroutines.Run(Coroutine.Wait.EndOfFrame);
