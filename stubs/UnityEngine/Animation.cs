@@ -125,7 +125,7 @@ namespace UnityEngine
 				return;
 			float now = Current();
 			bool loops = Mode() == WrapMode.Loop && length > 0f;
-			foreach (var e in clip.events.ToArray())
+			foreach (var e in clip.events)
 				for (float t = e.time + (loops ? Mathf.Floor(_sent / length) * length : 0f); t <= now; t += length)
 				{
 					if (t > _sent)
