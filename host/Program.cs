@@ -63,7 +63,8 @@ static class Program
 	}
 
 	// The player's side and the engine's contacts: a drag whenever the jelly rests; the walls and rocks it touches
-	// in flight (enter, stay while it slides along them, exit); the triggers it enters and leaves.
+	// in flight (enter, stay while it slides along them, exit); the triggers it enters and leaves; what the shield,
+	// the magnet, the plants' kill triggers and the spits meet.
 	static void Play(int maxFrames)
 	{
 		bool over = false;
@@ -76,9 +77,46 @@ static class Program
 		int landings = 0;
 		EventManager.onPlayerLand += c => landings++;
 		var inside = new Dictionary<Collider2D, Collider2D>();
+		var met = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 		for (int i = 0; i < maxFrames && !over; i++)
 		{
 			Vector2 pos = Scene.player.position;
+			// the other colliders that move meet what their areas reach first, once until they leave it: the active shield
+			// and magnet and the plants' kill triggers reach the colliders outside the jelly, which hear them (a solid one
+			// from its body too: a rock's RockDestroy); a flying spit reaches triggers, which hear it, and hits the jelly
+			var areas = UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && !over).ToDictionary(c => c, c => c.bounds);
+			var meeting = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+			foreach (var mover in areas.Keys.Where(c => c.isActiveAndEnabled && (c.CompareTag("PlayerShield") || c.CompareTag("Magnet") || c.isTrigger && c.GetComponent<GrowPlantTrigger>() != null || c.GetComponent<SpitterProjectile>() != null)))
+				foreach (var item in areas.Keys.Where(c => mover.isActiveAndEnabled && c.isActiveAndEnabled && c.gameObject != mover.gameObject
+					&& (c == main && !mover.isTrigger || (mover.isTrigger || c.isTrigger) && c.GetComponentInParent<Player>() == null && !c.CompareTag("PlayerJelly"))))
+				{
+					Bounds a = areas[mover], b = areas[item];
+					var pair = new KeyValuePair<Collider2D, Collider2D>(mover, item);
+					if (a.min.x > b.max.x || b.min.x > a.max.x || a.min.y > b.max.y || b.min.y > a.max.y || !meeting.Add(pair) || met.Contains(pair))
+						continue;
+					if (item == main)
+						EngineLoop.Run(() => mover.SendMessage("OnCollisionEnter2D", new Collision2D(main, mover, (a.center + b.center) / 2f, (a.center - b.center).normalized)));
+					else
+						EngineLoop.Run(() =>
+						{
+							item.SendMessage("OnTriggerEnter2D", mover, SendMessageOptions.DontRequireReceiver);
+							if (!item.isTrigger && item.attachedRigidbody != null && item.attachedRigidbody.gameObject != item.gameObject)
+								item.attachedRigidbody.SendMessage("OnTriggerEnter2D", mover, SendMessageOptions.DontRequireReceiver);
+						});
+				}
+			met = meeting;
+			// a spit hits the walls and rocks ahead of it, and stops against them
+			foreach (var spit in areas.Keys.Where(c => c.isActiveAndEnabled && c.GetComponent<SpitterProjectile>() != null))
+			{
+				var flight = spit.attachedRigidbody;
+				var wall = Physics2D.Raycast(spit.transform.position, flight.velocity, areas[spit].size.x / 2f + flight.velocity.magnitude / 60f, 1 << 10);
+				if (wall.collider != null && Vector2.Dot(flight.velocity, wall.normal) < 0f)
+					EngineLoop.Run(() =>
+					{
+						flight.velocity -= Vector2.Dot(flight.velocity, wall.normal) * wall.normal;
+						spit.SendMessage("OnCollisionEnter2D", new Collision2D(wall.collider, spit, wall.point, wall.normal));
+					});
+			}
 			// triggers the jelly is inside, resting or flying: its points meet pickups and powerups first, its body
 			// the rest; a trigger it leaves hears the exit and fires again on a later entry
 			var jelly = Scene.player.GetComponent<PlayerJellySprite>().jellySprite.CentralPoint.Collider;

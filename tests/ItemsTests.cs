@@ -379,7 +379,7 @@ public class ItemsTests
 		Enter(mine, Plant());
 		Enter(blower, Plant());
 		Enter(plant.GetComponentInChildren<Collider2D>(), Plant());
-		Enter(spiker, Plant());
+		Enter(spiker.transform.FindChild("Trigger"), Plant());
 		Assert.Equal(5, _hits.Count(k => k == KillType.GrowPlantLeft));
 		Assert.False(mine.activeSelf);
 		Assert.Single(ActiveFx("fx_mineExplode"));
