@@ -120,12 +120,12 @@ static class Program
 			// triggers the jelly is inside, resting or flying: its points meet pickups and powerups first, its body
 			// the rest; a trigger it leaves hears the exit and fires again on a later entry
 			var jelly = Scene.player.GetComponent<PlayerJellySprite>().jellySprite.CentralPoint.Collider;
-			foreach (var trigger in UnityEngine.Object.FindObjectsOfType<Collider2D>())
+			foreach (var trigger in areas.Keys)
 			{
-				var area = trigger.bounds;
+				var area = areas[trigger];
 				area.Expand(1f);
 				Collider2D other;
-				if (over || !trigger.enabled || !trigger.isTrigger || trigger.GetComponentInParent<Player>() != null || area.Contains(pos) == inside.ContainsKey(trigger))
+				if (over || !trigger.isActiveAndEnabled || !trigger.isTrigger || trigger.GetComponentInParent<Player>() != null || area.Contains(pos) == inside.ContainsKey(trigger))
 					continue;
 				if (inside.TryGetValue(trigger, out other))
 				{
