@@ -197,10 +197,11 @@ public static partial class Scene
 		var spitter = Hazard("Spitter", KillType.Spitter, typeof(Spitter), typeof(Animation), typeof(CircleCollider2D));
 		spitter.GetComponent<CircleCollider2D>().isTrigger = true;
 		spitter.GetComponent<Spitter>().acSpit = Clip("Spit");
-		// its looping clip spits (the Spit event) once a loop
+		// its looping default clip spits (the Spit event) once a loop
 		var spit = new AnimationClip("Spit", 3f) { wrapMode = WrapMode.Loop };
 		spit.AddEvent(new AnimationEvent { time = 2f, functionName = "Spit" });
 		spitter.GetComponent<Animation>().AddClip(spit, "Spit");
+		spitter.GetComponent<Animation>().clip = spit;
 		spitter.GetComponent<Animation>().playAutomatically = true;
 		zone.spitterTrack = Track(spitter, 10);
 

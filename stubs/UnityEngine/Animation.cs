@@ -230,8 +230,6 @@ namespace UnityEngine
 				_clips.Add(clip);
 				_clipNames.Add(newName);
 			}
-			if (this.clip == null)
-				this.clip = clip;
 		}
 
 		public AnimationClip GetClip(string name)
