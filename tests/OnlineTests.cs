@@ -92,6 +92,18 @@ public class OnlineTests
 	}
 
 	[Fact]
+	public void TheFriendsListFocusedOnThePlayerIsLoadedOnce()
+	{
+		Build();
+		int lists = 0;
+		ProfileManager.onTopListReady += (start, total, profiles, byHeight) => lists++;
+		ShowHighscores();
+		Assert.Equal(1, lists);
+		Tap(Scene.screenHighscore.btnScore);
+		Assert.Equal(2, lists);
+	}
+
+	[Fact]
 	public void HighscoreScreenListsFriendsAndTheWorldFromTheBackend()
 	{
 		SignInWithFriends();

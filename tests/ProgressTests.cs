@@ -90,6 +90,21 @@ public class ProgressTests
 		Assert.Equal(50f, Scene.fastStartTop.transform.position.y);
 	}
 
+	[Fact]
+	public void AScoreStillCountingIsDroppedWhenANewRunIsSetUp()
+	{
+		StartRun();
+		bool allAdded = false;
+		EventManager.onAllAddScoresComplete += () => allAdded = true;
+		Fire(() => EventManager.FireAddScore(40, 0, ScoreType.Jump));
+		EngineLoop.RunSeconds(0.7f);
+		Assert.True(SessionData.inst.score > 0);
+		World.StartRun();
+		EngineLoop.RunSeconds(1f);
+		Assert.Equal(0, SessionData.inst.score);
+		Assert.False(allAdded);
+	}
+
 	// J30 (the pickup controller asks the player whether it rests)
 	[Fact]
 	public void GummyPickupsInOneFlightMultiplyFromTheThirdAndAreAddedOnLanding()
@@ -240,6 +255,20 @@ public class ProgressTests
 	}
 
 	[Fact]
+	public void ACompletedMissionWithoutANewOneStaysInItsSlotThroughLaterSwaps()
+	{
+		StartRun();
+		Fire(() => SessionData.inst.score = 100);
+		var ui = Scene.uiMissionManager;
+		Fire(() => { ui.SetNewMissions(new List<Mission>()); ui.SwapMissions(); });
+		EngineLoop.RunSeconds(1.5f);
+		Assert.Same(Scene.missionManager.missions[0], ui.uiMissions[0].mission);
+		Fire(ui.SwapMissions);
+		EngineLoop.RunSeconds(1.5f);
+		Assert.Same(Scene.missionManager.missions[0], ui.uiMissions[0].mission);
+	}
+
+	[Fact]
 	public void AMissionCompletesOnlyWhenAllItsConditionsHoldAndThePauseScreenShowsTheirStatus()
 	{
 		var mission = Scene.missionManager.missions[1];
@@ -320,6 +349,18 @@ public class ProgressTests
 		SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 1);
 		Assert.Equal(50, upgrades.fastStartHeight);
 		Assert.Equal(400, upgrades.GetUpgradeCost(UpgradeType.FastStart));
+	}
+
+	[Fact]
+	public void AnUpgradeAtItsLastLevelHasNoCost()
+	{
+		var upgrades = UpgradeManager.inst;
+		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.Shield, 2));
+		Assert.Equal(500, upgrades.GetUpgradeCost(UpgradeType.Shield));
+		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.Shield, 3));
+		Assert.Equal(-1, upgrades.GetUpgradeCost(UpgradeType.Shield));
+		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 4));
+		Assert.Equal(-1, upgrades.GetUpgradeCost(UpgradeType.FastStart));
 	}
 
 	[Fact]

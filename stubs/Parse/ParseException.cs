@@ -12,9 +12,12 @@ namespace Parse
 			InvalidSessionToken = 209
 		}
 
+		public ErrorCode Code { get; private set; }
+
 		public ParseException(ErrorCode code, string message)
 			: base(message)
 		{
+			Code = code;
 		}
 	}
 }

@@ -449,6 +449,10 @@ public class ProfileManager : Singleton<ProfileManager>
 	public void LoadProfiles (int startIndex, int totalUsers, bool isBestHeight)
 	{
 		_globalNamesToLoad = _globalProfiles.Count;
+		if (_globalNamesToLoad == 0)
+		{
+			onTopListReady(startIndex, totalUsers, _globalProfiles, isBestHeight);
+		}
 
 		for (int i = 0; i < _globalProfiles.Count; i++)
 		{

@@ -63,8 +63,8 @@ public class ScreenHighscore : MonoBehaviour {
 	}
 
 	void OnConnectionComplete (bool success) {
-		SetButtonsEnabled(true);
 		UpdateSocialButtons(success);
+		SetButtonsEnabled(true);
 
 		if (success) {
 			ShowFocusedOnPlayer();
@@ -122,8 +122,9 @@ public class ScreenHighscore : MonoBehaviour {
 		if (_isByFriends) {
 			if (_currentIndex < 0) {
 				Singleton<ProfileManager>.inst.LoadTopFriendsFocussedOnPlayer(_isByHeight);	
+			} else {
+				Singleton<ProfileManager>.inst.LoadTopFriendsFromIndex(_currentIndex, _isByHeight);
 			}
-			Singleton<ProfileManager>.inst.LoadTopFriendsFromIndex(_currentIndex, _isByHeight);
 		} else {
 			Singleton<HighscoreManager>.inst.LoadGlobal(_currentIndex, _isByHeight);
 		}

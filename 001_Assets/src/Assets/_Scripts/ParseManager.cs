@@ -27,7 +27,7 @@ public class ParseManager : Singleton<ParseManager> {
 	
 	public void ParseLogin(Action<ParseLoginResult> onParseLoggedIn) {
 		Task<ParseUser> task = ParseFacebookUtils.LogInAsync(FB.UserId, FB.AccessToken, FB.AccessTokenExpiresAt);
-		task.ContinueWith(t => _actions.Add(() => {
+		task.ContinueWith(t => AddAction(() => {
 			if (CheckTaskSuccess(t, "LogInTask")) {
                 ParseUser parseUser = ParseUser.CurrentUser;
                 
@@ -50,8 +50,8 @@ public class ParseManager : Singleton<ParseManager> {
             return;
         }
         
-		TaskUserByFacebookId(FB.UserId).ContinueWith(t => _actions.Add(() => {
-            if (CheckTaskSuccess(t, "CheckForDouble(" + FB.UserId + ")")) {
+		TaskUserByFacebookId(FB.UserId).ContinueWith(t => AddAction(() => {
+            if (CheckTaskSuccess(t, "CheckForDouble(" + FB.UserId + ")") || !CheckTaskNotFound(t)) {
                 onComplete(false);
             } else {
                 SetupParseUserData(onComplete);
@@ -60,7 +60,7 @@ public class ParseManager : Singleton<ParseManager> {
 	}
 	
 	public void LoadFriendScores(Dictionary<string, ProfileData> friends, Action<bool> onComplete) {
-        TaskUsersByFacebookIds(new List<string>(friends.Keys)).ContinueWith(t => _actions.Add(() => {
+        TaskUsersByFacebookIds(new List<string>(friends.Keys)).ContinueWith(t => AddAction(() => {
             if (CheckTaskSuccess(t, "TaskUsersByFacebookIds")) {
                 foreach (ParseUser user in t.Result) {
                     string facebookId = user.Get<string>("facebookId");
@@ -78,7 +78,7 @@ public class ParseManager : Singleton<ParseManager> {
 		ParseUser currentUser = ParseUser.CurrentUser;
 		
 		if (currentUser != null) {
-			currentUser.SaveAsync().ContinueWith(t => _actions.Add(() => {
+			currentUser.SaveAsync().ContinueWith(t => AddAction(() => {
 				bool taskSuccessful = CheckTaskSuccess(t, "SavePlayer");
 				if (onSaveComplete != null) {
 					onSaveComplete(taskSuccessful);
@@ -110,7 +110,7 @@ public class ParseManager : Singleton<ParseManager> {
 	}
 	
 	public void FetchOrderedUsers(int startIndex, int displayAmount, bool byHeight) {
-		TaskOrderedUsers(startIndex, displayAmount, byHeight).ContinueWith(t => _actions.Add(() => {
+		TaskOrderedUsers(startIndex, displayAmount, byHeight).ContinueWith(t => AddAction(() => {
 			if (CheckTaskSuccess(t, "TaskOrderedUsers(" + startIndex + "," + displayAmount + "," + byHeight + ")")) {
 				List<ParseUser> users = new List<ParseUser>();
 				foreach (ParseUser user in t.Result) {
@@ -123,9 +123,9 @@ public class ParseManager : Singleton<ParseManager> {
 	}
 	
 	public void FetchGlobalUsersAtPlayerPos(int displayAmount, bool byHeight) {
-		TaskPlayerPosition(byHeight).ContinueWith(t1 => _actions.Add(() => {
+		TaskPlayerPosition(byHeight).ContinueWith(t1 => AddAction(() => {
 			if (CheckTaskSuccess(t1, "TaskPlayerPosition")) {
-				TaskGlobalUserCount().ContinueWith(t2 => _actions.Add(() => {
+				TaskGlobalUserCount().ContinueWith(t2 => AddAction(() => {
 					if (CheckTaskSuccess(t2, "TaskGlobalUserCount")) {
 						int scoreRank = t1.Result - 1; // Zero Based
 						int globalUserCount = t2.Result;
@@ -154,13 +154,13 @@ public class ParseManager : Singleton<ParseManager> {
           .WhereEqualTo("from", ProfileManager.inst.playerProfile.facebookId)
           .WhereEqualTo("to", id);
         
-        query.FirstAsync().ContinueWith(t => _actions.Add(() => {
+        query.FirstAsync().ContinueWith(t => AddAction(() => {
             if (CheckTaskSuccess(t, "GiftFriendFetch(from:" + ProfileManager.inst.playerProfile.facebookId + ",to:" + id + ")")) {
                 var gift = t.Result;
                 gift["amount"] = gift.Get<int>("amount") + amount;
                 gift.SaveAsync();
                 GA.API.Design.NewEvent("Gift:Give", amount);
-            } else {
+            } else if (CheckTaskNotFound(t)) {
                 var newGift = new ParseObject("GummyGift");
                 newGift["from"] = ProfileManager.inst.playerProfile.facebookId;
                 newGift["to"] = id;
@@ -174,7 +174,7 @@ public class ParseManager : Singleton<ParseManager> {
     public void FetchGifts(Action<bool> onComplete) {
         _lastFetchedGifts.Clear();
         
-        TaskGiftsForPlayer().ContinueWith(t => _actions.Add(() => {
+        TaskGiftsForPlayer().ContinueWith(t => AddAction(() => {
             if (CheckTaskSuccess(t, "TaskGiftsForPlayer")) {
                 foreach (ParseObject giftObject in t.Result) {
                     _lastFetchedGifts.Add(giftObject);
@@ -197,7 +197,7 @@ public class ParseManager : Singleton<ParseManager> {
         
             for (int i = 0; i < giftAmount; i++) {
                 int index = i;
-                _lastFetchedGifts[i].DeleteAsync().ContinueWith(t => _actions.Add(() => {
+                _lastFetchedGifts[i].DeleteAsync().ContinueWith(t => AddAction(() => {
                     if (CheckTaskSuccess(t, "RemoveGift")) {
                         ProfileManager.inst.SetGiftAmount(giftResult[index].id, giftResult[index].amount);
                     }
@@ -257,10 +257,18 @@ public class ParseManager : Singleton<ParseManager> {
 		SavePlayer(onComplete);
 	}
 	
+	void AddAction(Action action) {
+		lock (_actions) {
+			_actions.Add(action);
+		}
+	}
+	
 	void Update() {
-		for (int i = _actions.Count - 1; i >= 0; i--) {
-			_actions[i]();
-			_actions.RemoveAt(i);
+		lock (_actions) {
+			for (int i = _actions.Count - 1; i >= 0; i--) {
+				_actions[i]();
+				_actions.RemoveAt(i);
+			}
 		}
 	}
 	
@@ -274,5 +282,10 @@ public class ParseManager : Singleton<ParseManager> {
 		}
 		
 		return true;
+	}
+	
+	bool CheckTaskNotFound(Task task) {
+		ParseException exception = task.IsFaulted ? task.Exception.InnerException as ParseException : null;
+		return exception != null && exception.Code == ParseException.ErrorCode.ObjectNotFound;
 	}
 }

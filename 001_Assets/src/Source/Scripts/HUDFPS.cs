@@ -26,6 +26,8 @@ public class HUDFPS : MonoBehaviour
 
     IEnumerator FPS()
     {
+        yield return new WaitForSeconds(frequency);
+
         while (true)
         {
             // Update the FPS

@@ -123,7 +123,7 @@ public class UIMissionManager : MonoBehaviour
 
         for (int i = 0; i < uiMissions.Length; i++)
         {
-            if (uiMissions[i].mission.completed)
+            if (uiMissions[i].mission.completed && newIndex >= 0)
             {
                 UIMission uiMissionNew = uiMissionsReserve[i];
 

@@ -14,6 +14,7 @@ public class MissionConditionMagnetPickup : MissionCondition
     public override void StartChecking()
     {
         _currentAmount = 0;
+        _magnetActive = false;
         EventManager.onPowerupPickup += OnPowerupPickup;
         EventManager.onPowerupFinished += OnPowerupFinished;
         EventManager.onJellyPickup += OnJellyPickup;

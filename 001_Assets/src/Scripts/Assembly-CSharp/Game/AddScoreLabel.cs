@@ -33,6 +33,7 @@ public class AddScoreLabel : MonoBehaviour {
 
     void OnGameSetup()
     {
+        StopCoroutine("AddScoreCR");
         enabled = false;
     }
 

@@ -3,6 +3,7 @@ using System.Collections;
 
 public class RockDestroy : MonoBehaviour {
     private bool _playerOnRock = false;
+    private bool _destroying = false;
     private Vector2 _playerPos;
     
     // Ref
@@ -20,6 +21,7 @@ public class RockDestroy : MonoBehaviour {
     
     void OnEnable() {
         _playerOnRock = false;
+        _destroying = false;
         _sprt.material = Singleton<MaterialManager>.inst.spritesDefault;
         EventManager.onPlayerJump += OnPlayerJump;
     }
@@ -40,8 +42,8 @@ public class RockDestroy : MonoBehaviour {
         bool isPlantLeft = other.CompareTag("GrowPlantLeft");
         bool isPlantRight = other.CompareTag("GrowPlantRight");
         
-        if (isPlantLeft || isPlantRight) {
-            
+        if ((isPlantLeft || isPlantRight) && !_destroying) {
+            _destroying = true;
             if (isPlantLeft) {
                 EventManager.FireItemHit(KillType.GrowPlantLeft, 0.9f);
             } else if (isPlantRight) {

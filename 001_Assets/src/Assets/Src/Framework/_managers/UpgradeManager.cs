@@ -88,11 +88,11 @@ public class UpgradeManager : Singleton<UpgradeManager>
     public int GetUpgradeCost(UpgradeType upgradeType)
     {
         int upgradeLevel = this.GetUpgradeLevel(upgradeType);
-        if (upgradeType == UpgradeType.FastStart && upgradeLevel >= 0 && upgradeLevel < this.fastStartData.Length)
+        if (upgradeType == UpgradeType.FastStart && upgradeLevel >= 0 && upgradeLevel < this.fastStartData.Length - 1)
         {
             return fastStartData[upgradeLevel + 1].cost;
         }
-        if (upgradeLevel >= 0 && upgradeLevel < this.upgradeCosts.Length)
+        if (upgradeLevel >= 0 && upgradeLevel < this.upgradeCosts[(int)upgradeType - 1].price.Length)
         {
             return upgradeCosts[(int)upgradeType - 1].price[upgradeLevel];
         }
