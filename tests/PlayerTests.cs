@@ -84,6 +84,28 @@ public class PlayerTests
 	}
 
 	[Fact]
+	public void ASecondFingerDoesNotMoveTheDrag()
+	{
+		StartRun();
+		Contact(Wall("Rock"), new Vector2(-3f, 2f));
+		EngineLoop.RunFrames(3);
+		Vector2 start = Scene.player.position;
+		Vector2 jump = Vector2.zero;
+		EventManager.onPlayerJump += () => jump = _body.velocity;
+
+		Touch(TouchPhase.Began, start);
+		Touch(TouchPhase.Moved, start + new Vector2(-1f, -1.5f));
+		Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Stationary, position = Camera.main.WorldToScreenPoint(start + new Vector2(-1f, -1.5f)) },
+			new Touch { fingerId = 2, phase = TouchPhase.Began, position = Camera.main.WorldToScreenPoint(start + new Vector2(1f, -0.5f)) });
+		EngineLoop.RunFrame();
+		Touch(TouchPhase.Ended, start + new Vector2(-1f, -1.5f));
+		EngineLoop.RunFrames(5);
+
+		Assert.Equal(8f, jump.x, 2);
+		Assert.Equal(12f, jump.y, 2);
+	}
+
+	[Fact]
 	public void ARockInTheWayMakesTheShotInvalid()
 	{
 		StartRun();
@@ -271,6 +293,24 @@ public class PlayerTests
 		EngineLoop.RunSeconds(1f);
 		Assert.NotSame(plant.texJellyPlant, mesh.sharedMaterial.mainTexture);
 		Assert.True(plant.speed > 0.1f);
+	}
+
+	[Fact]
+	public void AGameOverDuringAnItemHitGivesThePlantItsTextureBack()
+	{
+		StartRun();
+		var plant = Scene.growPlants[0];
+		var mesh = plant.transform.FindChild("PlantMesh").GetComponent<Renderer>();
+		var texture = mesh.sharedMaterial.mainTexture;
+		EngineLoop.Run(() => SessionData.inst.heightReached = 6f);
+		EngineLoop.RunSeconds(10f);
+		EngineLoop.Run(() => EventManager.FireItemHit(KillType.GrowPlantLeft, 2f));
+		EngineLoop.RunSeconds(0.5f);
+		Assert.Same(plant.texJellyPlant, mesh.sharedMaterial.mainTexture);
+
+		EngineLoop.Run(() => EventManager.FireGameOver(KillType.Spike));
+		EngineLoop.RunSeconds(3f);
+		Assert.Same(texture, mesh.sharedMaterial.mainTexture);
 	}
 
 	[Fact]

@@ -365,6 +365,25 @@ public class ProgressTests
 		Assert.True(Scene.fastStartTop.activeSelf);
 	}
 
+	// J35: a shortcut destroyed (as when a new scene replaces it) no longer hears the one taken in its place
+	[Fact]
+	public void AShortcutInPlaceOfADestroyedOneTakesTheJellyUp()
+	{
+		Fire(() => SaveManager.inst.SetUnlockedLevel(UpgradeType.FastStart, 0));
+		StartRun();
+		var shortcut = UnityEngine.Object.Instantiate(Scene.fastStartBottom);
+		UnityEngine.Object.Destroy(Scene.fastStartBottom);
+		EngineLoop.RunFrame();
+		Collider2D jelly = null;
+		foreach (var c in Scene.player.GetComponentsInChildren<Collider2D>())
+			if (c.CompareTag("Player"))
+				jelly = c;
+		var animate = shortcut.transform.FindChild("AnimateTrigger").gameObject;
+		Fire(() => animate.SendMessage("OnTriggerEnter2D", jelly));
+		EngineLoop.RunSeconds(3.5f);
+		Assert.True(Scene.player.position.y > 20f);
+	}
+
 	[Fact]
 	public void TheShortcutIsOnlyThereWhenOwnedAndItsSignShowsItsHeight()
 	{

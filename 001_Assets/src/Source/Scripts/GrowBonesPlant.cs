@@ -264,6 +264,7 @@ public class GrowBonesPlant : MonoBehaviour
         StopCoroutine("CheckSpeedUpdateCR");
         StopCoroutine("SneakDistanceCR");
         StopCoroutine("HitWaitCR");
+        _renderer.sharedMaterial.mainTexture = _texOriginal;
         ToStandstill(5);
     }
 
@@ -470,7 +471,7 @@ public class GrowBonesPlant : MonoBehaviour
         }
         else if (height < pipeStart && height > pipeStart - pipeBlendHeight)
         {
-            float sin = (height - pipeStart - pipeBlendHeight) / pipeBlendHeight;
+            float sin = (height - pipeStart + pipeBlendHeight) / pipeBlendHeight;
             wall = Mathf.Lerp(_wallSampleHandler(height) + _wallOffset, introOffset, sin);
         }
         else

@@ -123,7 +123,7 @@ public class PlayerPanInput : MonoBehaviour
 			{
 				UpdateDrag( t.fingerId, t.position );
 			}
-			else if( t.fingerId == _dragFingerId && t.phase == TouchPhase.Ended )
+			else if( t.fingerId == _dragFingerId )
 			{
 				StopDrag();
 			}
@@ -151,7 +151,7 @@ public class PlayerPanInput : MonoBehaviour
 			}
 		}
 
-		if( isDragging )
+		if( isDragging && fingerId == _dragFingerId )
 		{
 			UpdateStretchValues( Camera.main.ScreenToWorldPoint( location ) );
 		}

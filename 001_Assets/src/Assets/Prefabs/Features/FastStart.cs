@@ -24,6 +24,11 @@ public class FastStart : MonoBehaviour
 		EventManager.onStartShortcut += OnStartShortcut;
 	}
 
+	void OnDestroy ()
+	{
+		EventManager.onStartShortcut -= OnStartShortcut;
+	}
+
 	void OnAnimateTriggerEnter2D (Collider2D other)
 	{
 		if (other.CompareTag("Player"))
