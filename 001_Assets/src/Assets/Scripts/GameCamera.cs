@@ -24,6 +24,12 @@ public class GameCamera : MonoBehaviour
 	}
 
 
+	void OnDestroy()
+	{
+		EventManager.onMainMenu -= OnMainMenu;
+	}
+
+
 	void OnMainMenu()
 	{
 		_machine.changeState<GameCameraFollowingState>();

@@ -23,7 +23,14 @@ public class GameLogic : MonoBehaviour
 
 
 	void OnDisable()
-	{}
+	{
+		EventManager.onMainMenu -= OnMainMenu;
+		EventManager.onStartGame -= OnStartGame;
+		EventManager.onPauseGame -= OnPauseGame;
+		EventManager.onResumeGame -= OnResumeGame;
+		EventManager.onIntroStart -= OnIntroStart;
+		EventManager.onGameResult -= OnGameResult;
+	}
 
 
 	void OnMainMenu()

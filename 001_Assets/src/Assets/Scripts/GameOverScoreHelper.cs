@@ -11,7 +11,19 @@ public class GameOverScoreHelper : Singleton<GameOverScoreHelper>
 
 	void Awake()
 	{
-		EventManager.onGameSetup += () => { _waitForScore = false; };
+		EventManager.onGameSetup += OnGameSetup;
+	}
+
+
+	void OnDestroy()
+	{
+		EventManager.onGameSetup -= OnGameSetup;
+	}
+
+
+	void OnGameSetup()
+	{
+		_waitForScore = false;
 	}
 
 

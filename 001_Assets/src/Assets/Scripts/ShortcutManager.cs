@@ -15,6 +15,13 @@ public class ShortcutManager : MonoBehaviour {
 		EventManager.onStartShortcut += OnStartShortcut;
 	}
 
+	void OnDestroy()
+	{
+		EventManager.onGameCleanup -= OnGameCleanup;
+		EventManager.onStartGame -= OnStartGame;
+		EventManager.onStartShortcut -= OnStartShortcut;
+	}
+
 	void OnStartGame ()
 	{
 		int fastStartLevel = Singleton<UpgradeManager>.inst.GetUpgradeLevel(UpgradeType.FastStart);

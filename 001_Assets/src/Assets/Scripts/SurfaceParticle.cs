@@ -14,6 +14,11 @@ public class SurfaceParticle : MonoBehaviour {
 		_orginalEmissionRate = _ps.emissionRate;
 		EventManager.onGameCleanup += OnGameCleanup;
 	}
+
+	void OnDestroy()
+	{
+		EventManager.onGameCleanup -= OnGameCleanup;
+	}
 	
 	void OnGameCleanup ()
 	{

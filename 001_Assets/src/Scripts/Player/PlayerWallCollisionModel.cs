@@ -109,7 +109,7 @@ public class PlayerWallCollisionModel : MonoBehaviour {
 
 		bounceCount++;
 
-		float bounceDecay = 1-Mathf.Max(bounceCount-3,0)*0.1f;
+		float bounceDecay = Mathf.Max(1-Mathf.Max(bounceCount-3,0)*0.1f,0f);
 
 		yield return new WaitForFixedUpdate();
 		float magVal = rigidbody2D.velocity.magnitude/bounceMagnitudeBase;

@@ -10,6 +10,11 @@ public class ShortcutLabel : MonoBehaviour
         EventManager.onIntroStart += OnIntroStart;
     }
 
+    void OnDestroy()
+    {
+        EventManager.onIntroStart -= OnIntroStart;
+    }
+
     void OnIntroStart()
     {
         int shortcutHeight = UpgradeManager.inst.fastStartHeight;

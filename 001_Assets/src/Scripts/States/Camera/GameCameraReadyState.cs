@@ -35,5 +35,7 @@ public class GameCameraReadyState : SKState<GameCameraModel>
 
 
 	public override void end()
-	{}
+	{
+		EventManager.onIntroStart -= OnIntroStart;
+	}
 }

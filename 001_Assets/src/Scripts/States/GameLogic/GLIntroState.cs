@@ -30,5 +30,7 @@ public class GLIntroState : SKState<GameLogicModel>
 
 
 	public override void end()
-	{}
+	{
+		EventManager.onLaunch -= OnLaunch;
+	}
 }

@@ -29,6 +29,12 @@ public class TutorialHand : MonoBehaviour
         _sprite.enabled = false;
     }
 
+    void OnDestroy()
+    {
+        EventManager.onLaunch -= OnLaunch;
+        EventManager.onGameCleanup -= OnGameCleanup;
+    }
+
     /*
      * If the game ends soon after the beginning, fire the Cancel() removal of course.
      */
