@@ -480,6 +480,35 @@ public class ItemsTests
 	}
 
 	[Fact]
+	public void ARecycledPlantPickerGivesItsPlantBackAndTakesOneAgain()
+	{
+		StartRun();
+		var picker = Place(Scene.zone.obstaclePlantTrack, new Vector2(0f, 6f));
+		var plant = picker.GetComponentInChildren<ObstaclePlant>().gameObject;
+		EngineLoop.Run(() => picker.GetComponent<Recyclable>().Recycle());
+		Assert.False(plant.activeSelf);
+		EngineLoop.Run(() => picker.SetActive(true));
+		Assert.Single(picker.GetComponentsInChildren<ObstaclePlant>());
+	}
+
+	[Fact]
+	public void ADottedLineSetsItsCopiesAlongFromItsFirstDot()
+	{
+		GameObject line = null;
+		EngineLoop.LoadScene(() =>
+		{
+			line = new GameObject("DottedLine");
+			line.transform.position = new Vector3(3f, 2f, 0f);
+			Scene.Obj("Dot", line.transform).transform.localPosition = new Vector3(0.5f, 0f, 0f);
+			var dotted = line.AddComponent<DottedLine>();
+			dotted.amount = 2;
+			dotted.spacing = 1f;
+		});
+		var dots = line.GetComponentsInChildren<Transform>().Where(t => t != line.transform).Select(t => t.position);
+		Assert.Equal(new[] { new Vector3(3.5f, 2f, 0f), new Vector3(4.5f, 2f, 0f), new Vector3(5.5f, 2f, 0f) }, dots);
+	}
+
+	[Fact]
 	public void AWindBlowerPushesOrPullsThePlayerWhileInsideItsTrigger()
 	{
 		StartRun();

@@ -9,7 +9,7 @@ public class DottedLine : MonoBehaviour
 	{
 		Transform dot = transform.GetChild(0);
 
-		float x = dot.position.x;
+		float x = dot.localPosition.x;
 		
 		for(int i=0; i< amount; i++)
 		{
