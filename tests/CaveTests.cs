@@ -136,6 +136,25 @@ public class CaveTests
 			Assert.True(d.x <= Scene.zoneWallData.GetXLeft(d.y) - 1.5f || d.x >= Scene.zoneWallData.GetXRight(d.y) + 1.5f);
 	}
 
+	[Fact]
+	public void WallVerticesAskedFromTheCaveBottomFollowTheWallEdge()
+	{
+		StartRun();
+		var verts = Scene.zoneWallData.GetWallVerticesInRange(true, 0f, 3f, 0.5f);
+		var edge = WallEdge(true).Where(p => p.y > 0f && p.y < 3f).Select(p => p + new Vector2(0.5f, 0f)).ToList();
+		Assert.Equal(edge, verts.Skip(1).Take(verts.Count - 2));
+		Assert.Equal(new Vector2(Scene.zoneWallData.GetXLeft(3f) + 0.5f, 3f), verts.Last());
+	}
+
+	[Fact]
+	public void LineMathSamplesTheNormalOfATwoPointLine()
+	{
+		var line = new[] { new Vector2(0f, 0f), new Vector2(0f, 2f) };
+		Vector2 normal;
+		Assert.True(LineMath.SampleNormalOnLine(line, 1f, false, out normal));
+		Assert.Equal(Vector2.left, normal);
+	}
+
 	static List<Vector2> WallEdge(bool left)
 	{
 		var walls = (left ? Scene.zone.wallManagerLeft : Scene.zone.wallManagerRight).GetComponentsInChildren<Wall>();
@@ -240,6 +259,51 @@ public class CaveTests
 		Assert.Equal(-1, shadow.GetComponent<MeshRenderer>().sortingOrder);
 		Assert.Equal(Color.black, shadow.GetComponent<MeshRenderer>().material.color);
 		Assert.Equal(tester.transform.position + Vector3.one - Vector3.forward, shadow.transform.position);
+	}
+
+	[Fact]
+	public void TheShadowFollowsItsRegeneratedSpriteWhileEnabled()
+	{
+		Scene.Build();
+		GridSpriteTester tester = null;
+		SpriteShadow shadow = null;
+		EngineLoop.LoadScene(() =>
+		{
+			tester = new GameObject("GridSprite").AddComponent<GridSpriteTester>();
+			var source = Scene.Obj("Source", tester.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			source.sprite = Scene.Sprite("sprite");
+			source.sharedMaterial = MaterialManager.inst.spritesDefault;
+			tester.spriteRenderer = source;
+			shadow = Scene.Obj("Shadow", tester.transform).AddComponent<SpriteShadow>();
+			shadow.generatedSprite = tester.GetComponent<GeneratedSprite>();
+		});
+		EngineLoop.RunFrame();
+		var sprite = tester.GetComponent<GeneratedSprite>();
+		Func<Mesh> toggleDynamic = () =>
+		{
+			EngineLoop.Run(() => { sprite.data.isDynamic = !sprite.data.isDynamic; sprite.ApplyDataChanges(); });
+			return sprite.GetComponent<MeshFilter>().sharedMesh;
+		};
+		Assert.Same(toggleDynamic(), shadow.GetComponent<MeshFilter>().sharedMesh);
+		Assert.Single(shadow.GetComponents<MeshFilter>());
+		Assert.Single(shadow.GetComponents<MeshRenderer>());
+
+		// a disabled shadow is left as it was, and follows again once enabled
+		EngineLoop.Run(() => shadow.enabled = false);
+		Assert.NotSame(toggleDynamic(), shadow.GetComponent<MeshFilter>().sharedMesh);
+		EngineLoop.Run(() => shadow.enabled = true);
+		Assert.Same(toggleDynamic(), shadow.GetComponent<MeshFilter>().sharedMesh);
+	}
+
+	[Fact]
+	public void SurfaceStripPartsShowTheirOwnTexturesAndLeaveTheSharedMaterialAsItWas()
+	{
+		StartRun();
+		var parts = Active<SpriteLine>().Select(l => l.GetComponent<GeneratedSprite>()).ToList();
+		Assert.True(parts.Select(p => p.data.texture).Distinct().Count() > 1);
+		foreach (var part in parts)
+			Assert.Same(part.data.texture, part.GetComponent<MeshRenderer>().sharedMaterial.mainTexture);
+		Assert.Null(MaterialManager.inst.spritesDefault.mainTexture);
 	}
 
 	[Fact]

@@ -143,6 +143,7 @@ public class ZoneWallDataManager : MonoBehaviour
         for (float y = bottom; y < top; y += .01f)
         {
             var zoneWallData = this.GetZoneWallData(y);
+            if (zoneWallData == null) continue;
             var wallEdgeData = isLeft ? zoneWallData.leftEdgeData : zoneWallData.rightEdgeData;
             for (int j = 0; j < wallEdgeData.edgePoints.Count; j++)
             {

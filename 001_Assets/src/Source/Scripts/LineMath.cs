@@ -27,7 +27,7 @@ public static class LineMath {
                 Vector2 diff = points[i] - points[i - 1];
                 float angle = Mathf.Atan2(diff.y, diff.x);
                 float relativeY = yVal - points[i - 1].y;
-                xVal = points[i - 1].x + relativeY / Mathf.Tan(angle);
+                xVal = points[i - 1].x + (diff.y == 0 ? 0 : relativeY / Mathf.Tan(angle));
                 return true;
             }
         }
@@ -60,7 +60,7 @@ public static class LineMath {
             {
                 if (i == 1)
                 {
-                    normal = (GetNextPerp(points, i - 1, flip) + GetAveragePerp(points, i, flip)).normalized;
+                    normal = (GetNextPerp(points, i - 1, flip) + (points.Count == 2 ? GetPrevPerp(points, i, flip) : GetAveragePerp(points, i, flip))).normalized;
                     return true;
                 }
                 else if (i == points.Count - 1)

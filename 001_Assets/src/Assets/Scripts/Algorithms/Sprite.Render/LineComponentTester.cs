@@ -65,7 +65,7 @@ public class LineComponentTester : MonoBehaviour
         _width = width;
 
         _handles = new List<Transform>();
-        float handleStep = _width / (_numHandles-1);
+        float handleStep = _width / Mathf.Max(1, _numHandles-1);
         float handleStart = -_width / 2;
         for (var i = 0; i < _numHandles; i++)
         {

@@ -65,7 +65,7 @@ public class SpriteLine : LineComponent
 
     void OnEnable()
     {
-        if (!isGenerated) return;
+        if (_generatedSprite == null) return;
         
         _generatedSprite.enabled = this.enabled;
 

@@ -11,15 +11,17 @@ public class SpriteShadow : MonoBehaviour
 
     void OnDisable()
     {
-
+        generatedSprite.onMeshGenerated -= OnMeshGenerated;
     }
 
     #region ADDITIONAL
 
     void OnMeshGenerated()
     {
-        MeshFilter mf = this.gameObject.AddComponent<MeshFilter>();
-        MeshRenderer mr = this.gameObject.AddComponent<MeshRenderer>();
+        MeshFilter mf = this.gameObject.GetComponent<MeshFilter>();
+        if (mf == null) mf = this.gameObject.AddComponent<MeshFilter>();
+        MeshRenderer mr = this.gameObject.GetComponent<MeshRenderer>();
+        if (mr == null) mr = this.gameObject.AddComponent<MeshRenderer>();
         MeshRenderer parentRenderer = generatedSprite.GetComponent<MeshRenderer>();
 
         mf.mesh = generatedSprite.GetComponent<MeshFilter>().mesh;

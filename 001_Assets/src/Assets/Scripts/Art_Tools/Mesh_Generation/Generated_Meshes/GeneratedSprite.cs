@@ -40,10 +40,10 @@ public class GeneratedSprite : MonoBehaviour {
       }
     }
     if (_meshRenderer.sharedMaterial.mainTexture != data.texture) {
-      _meshRenderer.sharedMaterial.mainTexture = data.texture;
+      _meshRenderer.material.mainTexture = data.texture;
     }
     if (_meshRenderer.sharedMaterial.color != data.tint) {
-      _meshRenderer.sharedMaterial.color = data.tint;
+      _meshRenderer.material.color = data.tint;
     }
   }
 
@@ -117,7 +117,10 @@ public class GeneratedSprite : MonoBehaviour {
     _spriteMesh.name = "GeneratedSpriteMesh_" + (_isDynamic ? "Dynamic" : "Static");
     _meshFilter.mesh = _spriteMesh;
 
-    if (lastMesh != null) Generate(lastMesh);
+    if (lastMesh != null) {
+      Generate(lastMesh);
+      Destroy(lastMesh);
+    }
   }
 
   void Generate(Mesh otherMesh) {
@@ -132,5 +135,6 @@ public class GeneratedSprite : MonoBehaviour {
   }
 
   void OnDestroy() {
+    if (_spriteMesh != null) Destroy(_spriteMesh);
   }
 }
