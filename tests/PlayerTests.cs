@@ -75,26 +75,7 @@ public class PlayerTests
 		Touch(TouchPhase.Moved, start + new Vector2(-1f, -1.5f));
 		Assert.True(Scene.player.GetComponent<AudioSource>().isPlaying);
 		Assert.Same(_eyes.sprtOpen, _eyes.sprtEyes.sprite);
-		Touch(TouchPhase.Ended, start + new Vector2(-1f, -1.5f));
-		EngineLoop.RunFrames(5);
-
-		Assert.Equal(8f, jump.x, 2);
-		Assert.Equal(12f, jump.y, 2);
-		Assert.False(Player.inst.IsResting());
-	}
-
-	[Fact]
-	public void ASecondFingerDoesNotMoveTheDrag()
-	{
-		StartRun();
-		Contact(Wall("Rock"), new Vector2(-3f, 2f));
-		EngineLoop.RunFrames(3);
-		Vector2 start = Scene.player.position;
-		Vector2 jump = Vector2.zero;
-		EventManager.onPlayerJump += () => jump = _body.velocity;
-
-		Touch(TouchPhase.Began, start);
-		Touch(TouchPhase.Moved, start + new Vector2(-1f, -1.5f));
+		// a second finger that touches down meanwhile does not move the drag
 		Input.SetTouches(new Touch { fingerId = 1, phase = TouchPhase.Stationary, position = Camera.main.WorldToScreenPoint(start + new Vector2(-1f, -1.5f)) },
 			new Touch { fingerId = 2, phase = TouchPhase.Began, position = Camera.main.WorldToScreenPoint(start + new Vector2(1f, -0.5f)) });
 		EngineLoop.RunFrame();
@@ -103,6 +84,7 @@ public class PlayerTests
 
 		Assert.Equal(8f, jump.x, 2);
 		Assert.Equal(12f, jump.y, 2);
+		Assert.False(Player.inst.IsResting());
 	}
 
 	[Fact]
