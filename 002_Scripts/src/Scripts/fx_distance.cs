@@ -15,7 +15,7 @@ public partial class fx_distance : MonoBehaviour {
 			float turbulenceXPosition = fxDistance / (2 / (fxDistance / 2.8f));
 			Vector3 v = fxTurbulenceGameObject.transform.localPosition;
 			v.x  = turbulenceXPosition;
-			Vector3 transform = fxTurbulenceGameObject.transform.localPosition = v;
+			fxTurbulenceGameObject.transform.localPosition = v;
 		}
 		
 	}

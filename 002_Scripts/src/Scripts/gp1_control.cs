@@ -21,8 +21,7 @@ public partial class gp1_control : MonoBehaviour {
 	public  void Update () 
 	{
 		//Simple ping pong
-		bool atr = true;
-		if(attach==atr)
+		if(attach)
 			rigidbody.velocity = new Vector3(0,0,0); 
 			
 		if(Input.GetKeyDown("right")){
