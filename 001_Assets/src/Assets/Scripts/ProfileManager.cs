@@ -256,12 +256,12 @@ public class ProfileManager : Singleton<ProfileManager>
 
 		Singleton<SaveManager>.inst.gummy = user.Get<int>("gummy");
 
-		var upgradeLevels = System.Enum.GetValues(typeof(UpgradeType));
-		foreach (UpgradeType upgradeLevel in upgradeLevels) 
+		var upgradeTypes = System.Enum.GetValues(typeof(UpgradeType));
+		foreach (UpgradeType upgradeType in upgradeTypes) 
 		{
-			if  (upgradeLevel == UpgradeType.Unknown) continue;
+			if  (upgradeType == UpgradeType.Unknown) continue;
 			
-			Singleton<SaveManager>.inst.SetUnlockedLevel(upgradeLevel, user.Get<int>(Singleton<SaveManager>.inst.GetKey(upgradeLevel)));
+			Singleton<SaveManager>.inst.SetUnlockedLevel(upgradeType, user.Get<int>(Singleton<SaveManager>.inst.GetKey(upgradeType)));
 		}
 	}
 
@@ -276,15 +276,15 @@ public class ProfileManager : Singleton<ProfileManager>
 		else if (user.Get<int>("playerLevel") > Singleton<SaveManager>.inst.playerLevel)
 			metaProgressIsBetter = true;
 
-		bool upgradesMissingReducation = false;
+		bool upgradesAreBetter = false;
 
-		var upgradeLevels = System.Enum.GetValues(typeof(UpgradeType));
-		foreach (UpgradeType upgradeLevel in upgradeLevels) 
+		var upgradeTypes = System.Enum.GetValues(typeof(UpgradeType));
+		foreach (UpgradeType upgradeType in upgradeTypes) 
 		{
-			if  (upgradeLevel == UpgradeType.Unknown) continue;
+			if  (upgradeType == UpgradeType.Unknown) continue;
 
-			int serverLevel = user.Get<int>(Singleton<SaveManager>.inst.GetKey(upgradeLevel));
-			int localLevel = Singleton<SaveManager>.inst.GetUnlockedLevel(upgradeLevel);
+			int serverLevel = user.Get<int>(Singleton<SaveManager>.inst.GetKey(upgradeType));
+			int localLevel = Singleton<SaveManager>.inst.GetUnlockedLevel(upgradeType);
 
 			if (localLevel > serverLevel)
 			{
@@ -292,12 +292,12 @@ public class ProfileManager : Singleton<ProfileManager>
 			}
 			else if (serverLevel > localLevel)
 			{
-				upgradesMissingReducation = true;
+				upgradesAreBetter = true;
 			}
 		}
 
 		// if it was already better in one or the other, return the result
-		if (metaProgressIsBetter || upgradesMissingReducation)
+		if (metaProgressIsBetter || upgradesAreBetter)
 			return true;
 
 		bool xpIsBetter = false;
