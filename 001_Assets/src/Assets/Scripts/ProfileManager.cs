@@ -204,8 +204,7 @@ public class ProfileManager : Singleton<ProfileManager>
 
 	public void LoadFriendScores (System.Action<bool> onComplete)
 	{		
-		Dictionary<string, ProfileData> makeServerRequests = new Dictionary<string, ProfileData>();
-		makeServerRequests = new Dictionary<string, ProfileData>(_friendProfiles);
+		Dictionary<string, ProfileData> makeServerRequests = new Dictionary<string, ProfileData>(_friendProfiles);
 		makeServerRequests.Remove("gummy");
 		makeServerRequests.Remove("spiker");
 		makeServerRequests.Remove(playerProfile.facebookId);
