@@ -34,11 +34,11 @@ public class TextMeshFPS : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		float timeNow = Time.realtimeSinceStartup;
-		float fps = timeNow - _lastTime;
+		float frameTime = timeNow - _lastTime;
 		_lastTime = Time.realtimeSinceStartup;
 
-		_accum += 1 / fps;
-		_timer += fps;
+		_accum += 1 / frameTime;
+		_timer += frameTime;
 		_frames++;
 
 		if(_timer > frequency)
