@@ -80,22 +80,22 @@ public class SlimeManager : MonoBehaviour {
 		}
 	}
 
-	void HandlerecycleLeftEvent (Recyclable obj)
+	void HandlerecycleLeftEvent (Recyclable recyclable)
 	{
-		obj.recycleEvent -= HandlerecycleLeftEvent;
-		Handlerecycle(obj, true);
+		recyclable.recycleEvent -= HandlerecycleLeftEvent;
+		Handlerecycle(recyclable, true);
 	}
 
-	void HandlerecycleRightEvent (Recyclable obj)
+	void HandlerecycleRightEvent (Recyclable recyclable)
 	{
-		obj.recycleEvent -= HandlerecycleRightEvent;
-		Handlerecycle(obj, false);
+		recyclable.recycleEvent -= HandlerecycleRightEvent;
+		Handlerecycle(recyclable, false);
 	}
 
-	void Handlerecycle (Recyclable obj, bool isLeft)
+	void Handlerecycle (Recyclable recyclable, bool isLeft)
 	{
 		List<SlimeZone> lst = (isLeft) ? _leftSlimeZones : _rightSlimeZones;
-		Line line = obj.GetComponent<LineComponent>().line;
+		Line line = recyclable.GetComponent<LineComponent>().line;
 		int zone = -1;
 		for(int i = 0; i < lst.Count; i++) {
 			if(lst[i].line == line) {
