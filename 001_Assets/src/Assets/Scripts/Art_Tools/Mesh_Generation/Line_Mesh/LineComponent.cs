@@ -29,7 +29,7 @@ public abstract class LineComponent : MonoBehaviour {
 
   public void BuildCollider(PolygonCollider2D pCollider, float width, List<Vector3> vertices, List<Vector2> points) {
     vertices.Clear();
-    for (int i = line.numPoints * 2, p = 0; p < i; p++) vertices.Add(Vector3.zero);
+    for (int count = line.numPoints * 2, i = 0; i < count; i++) vertices.Add(Vector3.zero);
     line.PositionVerticesAlongLine(vertices, width);
     GridMesh.BuildCollider(pCollider, vertices, points);
   }
