@@ -5,9 +5,9 @@ public class PickupSetSelector : PickupSet
 {
 	public PickupSet[] pickupSets;
 
-	public override PositionPlaceInputPickup[] Process(float height)
+	public override PositionPlaceInputPickup[] Process(float baseHeight)
 	{
 		int roll = UnityEngine.Random.Range(0, pickupSets.Length);
-		return pickupSets[roll].Process(height);
+		return pickupSets[roll].Process(baseHeight);
 	}
 }
