@@ -19,23 +19,23 @@ public class PickupSetRow : PickupSet
 		PositionPlaceInputPickup[] retValue = new PositionPlaceInputPickup[amount];
 		
 		// set the height so the block is placed around the point
-		float offset = (height - (amount - 1) * spacing) / 2f;
+		float heightOffset = (height - (amount - 1) * spacing) / 2f;
 		
 		// determine the location offset of the blocks
-		float off = wallOffset;
+		float anchorOffset = wallOffset;
 		
 		if (anchor == WallAnchor.Center)
-			off = 0f;
+			anchorOffset = 0f;
 		
 		// set base altitude
-		float startHeight = baseHeight + offset;			
+		float startHeight = baseHeight + heightOffset;			
 		
 		for (int i = 0; i < amount; i++)
 		{
 			PositionPlaceInputPickup p = new PositionPlaceInputPickup();
 			p.pickupType = PickupType.GummyOne;
 			p.wallAnchor = anchor;
-			p.offset = off;
+			p.offset = anchorOffset;
 			p.heigth = startHeight + i * spacing;
 			p.maxProbability = 1f;
 			p.probabilityHeightRange = Vector2.zero;
