@@ -107,7 +107,7 @@ public class PickupModel : MonoBehaviour {
 	}
 	public void SetLayerDefault()
 	{
-		gameObject.SetLayerRecursively(0);
+		gameObject.SetLayerRecursively((int)CollisionLayer.Default);
 	}
 
 	public void SetHighlighted(bool isHighlighted)

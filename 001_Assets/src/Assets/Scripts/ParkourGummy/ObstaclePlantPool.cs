@@ -9,7 +9,7 @@ public class ObstaclePlantPool : Singleton<ObstaclePlantPool>
 
 	private void Awake()
 	{
-		ObstaclePlant.layerMask = (1 << 10);
+		ObstaclePlant.layerMask = (1 << (int)CollisionLayer.Wall);
 
 		for (int i = 0; i < prefabs.Length; i++)
 		{
