@@ -80,7 +80,7 @@ public class UIXpBar : MonoBehaviour
         {
             int maxXp = Singleton<ExperienceManager>.inst.xpToNextLevel;
             _lblProgress.text = xp + "/" + maxXp;
-            t = (float)xp / (float)maxXp;
+            t = (float)xp / maxXp;
         }
         _sprtFillBar.rightAnchor.absolute = (int)Mathf.Lerp(-271, -3, t);
     }
