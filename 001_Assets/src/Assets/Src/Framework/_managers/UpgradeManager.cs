@@ -44,9 +44,9 @@ public class UpgradeManager : Singleton<UpgradeManager>
 
     void Awake()
     {
-        EventManager.onGameCleanup += new System.Action(this.OnGameCleanup);
-        EventManager.onPowerupFinished += new System.Action<UpgradeType>(this.OnPowerupFinished);
-        SaveManager.onPlayerLevelChanged += new System.Action<int>(this.OnPlayerLevelChanged);
+        EventManager.onGameCleanup += this.OnGameCleanup;
+        EventManager.onPowerupFinished += this.OnPowerupFinished;
+        SaveManager.onPlayerLevelChanged += this.OnPlayerLevelChanged;
     }
 
     private void OnPlayerLevelChanged(int level)
@@ -70,19 +70,18 @@ public class UpgradeManager : Singleton<UpgradeManager>
 
     public float GetPowerupDuration(bool partOfSuper = false)
     {
-        int num = 0;
+        int durationIndex = 0;
         int unlockedLevel = SaveManager.inst.GetUnlockedLevel(UpgradeType.UpgradeTime);
         if (unlockedLevel >= 0)
         {
-            num = unlockedLevel + 1;
+            durationIndex = unlockedLevel + 1;
         }
-        int num2 = 0;
+        int superBonus = 0;
         if (partOfSuper && SaveManager.inst.GetUnlockedLevel(UpgradeType.Super) == 3)
         {
-            num2 = 5;
+            superBonus = 5;
         }
-        int num3 = (int)durations[num] + num2;
-        return (float)num3;
+        return (int)durations[durationIndex] + superBonus;
     }
 
     public int GetUpgradeCost(UpgradeType upgradeType)
@@ -106,7 +105,7 @@ public class UpgradeManager : Singleton<UpgradeManager>
 
     public string GetUpgradeDescription(UpgradeType upgradeType, int level)
     {
-        string text = string.Empty;
+        string text;
         if (upgradeType == UpgradeType.FastStart)
         {
             if (this.GetFastStartAvailable(level))
@@ -120,8 +119,8 @@ public class UpgradeManager : Singleton<UpgradeManager>
         }
         else
         {
-            int num = ((int)upgradeType - 1) * 4 + level;
-            text = txtUpgradeDescriptions.text.GetLine(num + 1);
+            int lineIndex = ((int)upgradeType - 1) * 4 + level;
+            text = txtUpgradeDescriptions.text.GetLine(lineIndex + 1);
         }
         return text;
     }
@@ -132,13 +131,13 @@ public class UpgradeManager : Singleton<UpgradeManager>
         {
             return false;
         }
-        return SaveManager.inst.bestHeight >= (int)fastStartData[level].height;
+        return SaveManager.inst.bestHeight >= fastStartData[level].height;
     }
 
     public string GetUpgradeTitle(UpgradeType upgradeType)
     {
-        int num = ((int)upgradeType - 1) * 2;
-        string text = txtUpgradeTitles.text.GetLine(num + 1) + "\n" + txtUpgradeTitles.text.GetLine(num + 2);
+        int lineIndex = ((int)upgradeType - 1) * 2;
+        string text = txtUpgradeTitles.text.GetLine(lineIndex + 1) + "\n" + txtUpgradeTitles.text.GetLine(lineIndex + 2);
         if ((int)upgradeType % 2 == 1)
         {
             text = text + " [" + (int)GetPowerupDuration(upgradeType == UpgradeType.Super) + "s]";
@@ -152,37 +151,37 @@ public class UpgradeManager : Singleton<UpgradeManager>
         {
             return pickupType;
         }
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = (height - 50f) / 200f;
-        num += Mathf.Lerp(0f, 0.2f, num3);
-        num2 += Mathf.Lerp(0f, 0.2f, num3) / 2f;
+        float gummyTwoChance = 0f;
+        float gummyFiveChance = 0f;
+        float heightProgress = (height - 50f) / 200f;
+        gummyTwoChance += Mathf.Lerp(0f, 0.2f, heightProgress);
+        gummyFiveChance += Mathf.Lerp(0f, 0.2f, heightProgress) / 2f;
         int upgradeLevel = this.GetUpgradeLevel(UpgradeType.Luck);
         switch (upgradeLevel)
         {
             case 0:
-                num += 0.05f;
+                gummyTwoChance += 0.05f;
                 break;
 
             case 1:
-                num += 0.1f;
+                gummyTwoChance += 0.1f;
                 break;
 
             case 2:
-                num += 0.1f;
-                num2 += 0.05f;
+                gummyTwoChance += 0.1f;
+                gummyFiveChance += 0.05f;
                 break;
 
             case 3:
-                num += 0.1f;
-                num2 += 0.1f;
+                gummyTwoChance += 0.1f;
+                gummyFiveChance += 0.1f;
                 break;
         }
-        if (pickupType == PickupType.GummyOne && Random.Range(0f, 1f) < num)
+        if (pickupType == PickupType.GummyOne && Random.Range(0f, 1f) < gummyTwoChance)
         {
             pickupType = PickupType.GummyTwo;
         }
-        if (pickupType == PickupType.GummyTwo && Random.Range(0f, 1f) < num2)
+        if (pickupType == PickupType.GummyTwo && Random.Range(0f, 1f) < gummyFiveChance)
         {
             pickupType = PickupType.GummyFive;
         }
@@ -202,13 +201,13 @@ public class UpgradeManager : Singleton<UpgradeManager>
 
     private bool BecomesXp(ref PickupType pickupType, float height)
     {
-        float num = (height - 50f) / 200f;
-        float num2 = Mathf.Lerp(0.01f, 0.1f, num);
-        if (Random.Range(0f, 1f) < num2)
+        float heightProgress = (height - 50f) / 200f;
+        float xpChance = Mathf.Lerp(0.01f, 0.1f, heightProgress);
+        if (Random.Range(0f, 1f) < xpChance)
         {
             pickupType = PickupType.XpA;
 
-            float percentage = Mathf.Lerp(0.05f, 0.5f, num);
+            float percentage = Mathf.Lerp(0.05f, 0.5f, heightProgress);
             if (Random.Range(0f, 1f) < percentage)
             {
                 pickupType = PickupType.XpB;
@@ -238,7 +237,7 @@ public class UpgradeManager : Singleton<UpgradeManager>
         string text = string.Empty;
         text += ExperienceManager.inst.ToString();
         text += '\n';
-        var values = UpgradeType.GetValues(typeof(UpgradeType));
+        var values = System.Enum.GetValues(typeof(UpgradeType));
         foreach (UpgradeType upgradeType in values)
         {
             text += this.UpgradeToString(upgradeType);
