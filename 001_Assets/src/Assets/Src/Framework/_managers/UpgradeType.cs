@@ -1,10 +1,7 @@
 // The value is the upgrade's number: the player level that unlocks it, its button (BtnLvl1..10),
 // its icon/cost/title index + 1 and its save key ("upgradeLevel" + value).
 // Odd values are the timed powerups (Powerup.cs spawns only odd ids, UpgradeManager adds "[Ns]" to
-// odd titles); a super fires 1, 3, 5, 7, so Super is 9. Even values are the bought upgrades.
-// Judgement call, no file fixes it: the order of Shield/Magnet/JellyWall/Sticky follows PlayerModel,
-// the order of the even upgrades is a guess, and nothing names value 10: SmartGummy is taken from
-// SmartGummyUpgrade, the only upgrade component without one of its own.
+// odd titles); Super fires 1, 3, 5 and 7. Even values are the bought upgrades.
 public enum UpgradeType
 {
     None = 0,
