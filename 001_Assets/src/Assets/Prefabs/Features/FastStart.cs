@@ -83,10 +83,10 @@ public class FastStart : MonoBehaviour
 				      .position(destination, false)
 				      .setEaseType(GoEaseType.QuadIn)
 				      .onComplete((tweenC) => {
-					destination = new Vector3(0f, (float)height - 20f, zPos);
+					destination = new Vector3(0f, height - 20f, zPos);
 					Singleton<GameCameraModel>.inst.smoothFollowCamera.JumpToPosition(destination, () => {
 						Singleton<ScreenManager>.inst.screenFade.FadeOut();
-						destination = new Vector3(0f, (float)height, zPos);
+						destination = new Vector3(0f, height, zPos);
 						Go.to(followTarget, travelDuration,
 						      new GoTweenConfig()
 						      .position(destination, false)
