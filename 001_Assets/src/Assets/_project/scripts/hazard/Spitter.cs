@@ -43,9 +43,9 @@ public class Spitter : MonoBehaviour
 		yield return null;
 		_hitsToBreak = 1;
 
-		float baseval = Mathf.Lerp(0, 0.5f, (transform.position.y - doubleStart) / doubleChanceIncreaseHeight);
+		float doubleChance = Mathf.Lerp(0, 0.5f, (transform.position.y - doubleStart) / doubleChanceIncreaseHeight);
 
-		if( Random.Range(0.0001f, 1.0f) < baseval)
+		if( Random.Range(0.0001f, 1.0f) < doubleChance)
 		{
 			_hitsToBreak = 2;
 		}
