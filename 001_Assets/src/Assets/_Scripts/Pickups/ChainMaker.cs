@@ -72,8 +72,8 @@ public class ChainMaker : MonoBehaviour {
 				slider.connectedAnchor = transform.InverseTransformPoint(collision.contacts[0].point);
 				slider.anchor = collisionTransform.InverseTransformPoint(collision.contacts[0].point);
 				
-				Vector3 normalizedVector3 = collisionTransform.position - transform.position; 
-				float angle = Mathf.Atan2(normalizedVector3.y, normalizedVector3.x) * Mathf.Rad2Deg;
+				Vector3 direction = collisionTransform.position - transform.position; 
+				float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 				
 				slider.angle = angle - 90;
 				slider.useLimits = true;
