@@ -61,8 +61,8 @@ public class WindBlower : MonoBehaviour
 		if(other.CompareTag("Player"))
 		{
 			_playerInZone = true;
-			Vector2 f = _isPush ? (Vector2)transform.right.normalized : (Vector2)(-transform.right.normalized);
-			Singleton<PlayerWindForce>.inst.windForce = f * force;
+			Vector2 direction = _isPush ? (Vector2)transform.right.normalized : (Vector2)(-transform.right.normalized);
+			Singleton<PlayerWindForce>.inst.windForce = direction * force;
 		}
 	}
 
