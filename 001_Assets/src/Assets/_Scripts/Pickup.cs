@@ -22,7 +22,7 @@ public class Pickup : MonoBehaviour {
 		_pickupModel.pickupType = _latePickupType;
 	}
 	
-	void OnRecycle(Recyclable obj) {
+	void OnRecycle(Recyclable recyclable) {
 		_machine.changeState<PickupRecycledState>();	
 	}
 	

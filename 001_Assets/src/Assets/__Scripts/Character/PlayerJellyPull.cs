@@ -82,7 +82,7 @@ public class PlayerJellyPull : MonoBehaviour
 	}
 
 
-	void OnLaunchCharacter( Vector2 obj )
+	void OnLaunchCharacter( Vector2 launchVector )
 	{
 		ResetShape();
 	}
