@@ -113,10 +113,10 @@ public class PlayerJellySprite : MonoBehaviour
 	{
 		if( _wallAttractEnabled )
 		{
-			GameObject collider = coll.Collision2D.collider.gameObject;
+			GameObject colliderObject = coll.Collision2D.collider.gameObject;
 			WallType wallType;
 
-			if( Enum<WallType>.TryParse( collider.tag, out wallType ) )
+			if( Enum<WallType>.TryParse( colliderObject.tag, out wallType ) )
 			{
 				wallType = PowerupSticky.MutateWallType( wallType );
 				if( wallType == WallType.Mud || wallType == WallType.Rock )
