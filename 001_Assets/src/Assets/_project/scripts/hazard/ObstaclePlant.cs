@@ -42,8 +42,8 @@ public class ObstaclePlant : MonoBehaviour
 		yield return null; //wait for both
 		yield return null;
 
-		float val = (transform.position.y - startGapShrink) / gapShrinkRange;
-		float spacing = Mathf.Lerp(maxGap, minGap, val);
+		float shrinkProgress = (transform.position.y - startGapShrink) / gapShrinkRange;
+		float spacing = Mathf.Lerp(maxGap, minGap, shrinkProgress);
 
 		float space = 999;
 		UpdateMinSpaceInDirection(transform.right, ref space);
@@ -90,9 +90,9 @@ public class ObstaclePlant : MonoBehaviour
 		float height = Mathf.Min(_maxHeight, space - spacing);
 		float scale = height / _regularHeight;
 
-		Vector2 v = new Vector2(Mathf.Sign(transform.localScale.x), Mathf.Sign(transform.localScale.y));
-		v *= scale;
-		transform.localScale = v;
+		Vector2 signedScale = new Vector2(Mathf.Sign(transform.localScale.x), Mathf.Sign(transform.localScale.y));
+		signedScale *= scale;
+		transform.localScale = signedScale;
 	}
 
 	void OnDisable()
