@@ -54,9 +54,9 @@ public class AddScoreLabel : MonoBehaviour {
 
         if (_highlight)
         {
-            SoundKit.instance.playSound((AudioClip)Singleton<AudioManager>.inst.acActionText, 0.9f);  
+            SoundKit.instance.playSound(Singleton<AudioManager>.inst.acActionText, 0.9f);  
             _label.applyGradient = true;
-            int scaleTarget = (int)Mathf.Lerp(28,40, (float)_amount/30f);
+            int scaleTarget = (int)Mathf.Lerp(28,40, _amount/30f);
             Go.to(_label, 0.16f, new GoTweenConfig().intProp("fontSize", scaleTarget).setIterations(2, GoLoopType.PingPong).setEaseType(GoEaseType.ExpoOut));
                      
            
