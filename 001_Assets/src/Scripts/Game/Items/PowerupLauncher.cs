@@ -69,7 +69,7 @@ public class PowerupLauncher : MonoBehaviour {
     void OnWallHeightIncrease(int height) {
         if (height > _nextHeight) {
             float randomVal = UnityEngine.Random.Range(0f, 1f);
-            if (randomVal < ((float)_currentChance / (float)chanceBase)) {
+            if (randomVal < ((float)_currentChance / chanceBase)) {
                 _currentChance = 1;
                 PlaceLauncher();
                 PositionPowerup();
