@@ -49,7 +49,7 @@ public class JellyWall : MonoBehaviour {
 		SetCollidersEnabled(false);
 		_flash.StartFlash(()=>{
 			GetComponent<Recyclable>().Recycle();
-			Singleton<FxManager>.inst.PlantExplodeFx((Vector2)transform.position);
+			Singleton<FxManager>.inst.PlantExplodeFx(transform.position);
 		});
 	}
 
