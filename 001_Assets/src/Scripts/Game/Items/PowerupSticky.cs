@@ -61,17 +61,17 @@ public class PowerupSticky : MonoBehaviour {
     
     void OnWallCollision(Collision2D coll, WallType wt) {
         if (_powerupLevel >= 2) {
-            float randomVal = 0.1f;
+            float chance = 0.1f;
             
             if (wt == WallType.Mud) {
-                randomVal = 0.2f;
+                chance = 0.2f;
             }
             
             if (wt == WallType.Ice) {
-                randomVal = 0.5f;
+                chance = 0.5f;
             }
             
-            if (Random.Range(0f, 1f) < randomVal) {
+            if (Random.Range(0f, 1f) < chance) {
                 PickupType pt = PickupType.GummyOne;
                 
                 // Process
