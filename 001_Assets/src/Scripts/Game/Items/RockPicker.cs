@@ -36,9 +36,9 @@ public class RockPicker : MonoBehaviour {
     void TryRecycleChild() {
         if (_rock != null) {            
             if (_rock.activeSelf) {
-                Recyclable r = _rock.GetComponent<Recyclable>();
-                if (r != null) {
-                    r.Recycle();
+                Recyclable recyclable = _rock.GetComponent<Recyclable>();
+                if (recyclable != null) {
+                    recyclable.Recycle();
                 }
             }            
         }
