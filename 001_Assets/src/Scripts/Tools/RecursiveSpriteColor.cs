@@ -25,8 +25,8 @@ public class RecursiveSpriteColor : MonoBehaviour {
         
         set {
             for (int i = 0; i < _spriteRenderers.Length; i++) {
-                Color c1 = _spriteRenderers[i].color;
-                _spriteRenderers[i].color = new Color(c1.r, c1.g, c1.b, value);
+                Color clr = _spriteRenderers[i].color;
+                _spriteRenderers[i].color = new Color(clr.r, clr.g, clr.b, value);
             }
         }
     }

@@ -25,12 +25,12 @@ public class ShieldHp : MonoBehaviour {
         _renderer.color = _clrTransp;
         _renderer.enabled = true;
         
-        Color c1 = _renderer.color;
-        c1 = new Color(c1.r, c1.g, c1.b, 0.7f);
+        Color clrTarget = _renderer.color;
+        clrTarget = new Color(clrTarget.r, clrTarget.g, clrTarget.b, 0.7f);
         
         Go.to(_renderer, 0.25f,
             new GoTweenConfig()
-                 .colorProp("color", c1)
+                 .colorProp("color", clrTarget)
         );
     }
     
