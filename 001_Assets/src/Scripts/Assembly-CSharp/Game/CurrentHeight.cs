@@ -72,7 +72,7 @@ public class CurrentHeight : MonoBehaviour {
         OnHeightReached(0);
     }
 
-    void OnCameraMove(Frustum2D obj)
+    void OnCameraMove(Frustum2D frustum)
     {
         UpdatePosition();
     }
