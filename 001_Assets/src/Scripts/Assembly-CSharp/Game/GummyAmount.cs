@@ -46,11 +46,11 @@ public class GummyAmount : MonoBehaviour
         EventManager.onPauseGame += OnPauseGame;
         EventManager.onResumeGame += OnResumeGame;
         EventManager.onMainMenu += OnMainMenu;
-        EventManager.onFriendPickup += (arg1, arg2) =>
+        EventManager.onFriendPickup += (pos, profileData) =>
         {
             ShowInGame();
         };
-        EventManager.onJellyPickup += (arg1, arg2) =>
+        EventManager.onJellyPickup += (nPickup, pos) =>
         {
             ShowInGame();
         };

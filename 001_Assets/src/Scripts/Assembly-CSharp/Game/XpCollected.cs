@@ -41,7 +41,7 @@ public class XpCollected : MonoBehaviour {
         EventManager.onPauseGame += OnPauseGame;
         EventManager.onResumeGame += OnResumeGame;
         EventManager.onMainMenu += OnMainMenu;
-        EventManager.onXpPickup += (arg1, arg2) =>
+        EventManager.onXpPickup += (nPickup, pos) =>
         {
             ShowInGame();
         };
