@@ -22,8 +22,8 @@ public class Powerup : MonoBehaviour {
 		collider2D.enabled = false;
 
 		// make powerup appear up to the current level
-		int denom = (playerLevel+1)/2;
-		int upgradeId = Random.Range(0, denom);
+		int nUnlocked = (playerLevel+1)/2;
+		int upgradeId = Random.Range(0, nUnlocked);
 		upgradeId = (upgradeId * 2) + 1;
 		powerupType = (UpgradeType)upgradeId;
 		_icon.sprite = Singleton<UpgradeManager>.inst.GetUpgradeIcon(powerupType);
