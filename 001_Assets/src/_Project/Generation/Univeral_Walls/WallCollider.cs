@@ -14,7 +14,7 @@ public class WallCollider : MonoBehaviour
     private void Awake()
     {
         this._polygonCollider2D = GetComponent<PolygonCollider2D>();
-        this._polygonCollider2D.gameObject.layer = 10;
+        this._polygonCollider2D.gameObject.layer = (int)CollisionLayer.Wall;
     }
 
     public void Place(List<Vector2> edgePoints, bool isLeft, string tag, PhysicsMaterial2D physicsMaterial2D)
