@@ -43,7 +43,7 @@ public class ZoneWallDataManager : MonoBehaviour
         ZoneManager.onZoneWallDataCreated += this.OnZoneWallDataCreated;
     }
 
-    void OnCameraMove(Frustum2D obj)
+    void OnCameraMove(Frustum2D frustum)
     {
     }
 
@@ -61,7 +61,7 @@ public class ZoneWallDataManager : MonoBehaviour
         this._zoneWallDataCollection.Add(zoneWallData);
 
         int destination = (int)zoneWallData.leftEdgeData.edgePoints[zoneWallData.leftEdgeData.edgePoints.Count - 1].y;
-        onHeightIncrease((int)destination);
+        onHeightIncrease(destination);
     }
 
     private void OnGameCleanup()
