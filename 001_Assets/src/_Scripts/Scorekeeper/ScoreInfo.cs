@@ -89,7 +89,7 @@ public class ScoreInfo : MonoBehaviour
     {
         SetModifierEnabled(true);
 
-        float correction = (float)(mult - 3F) / 8F;
+        float correction = (mult - 3F) / 8F;
         multLable.transform.localScale = Vector3.one * Mathf.Lerp(1f, 3, correction);
         multLable.text = "x" + mult;
 
