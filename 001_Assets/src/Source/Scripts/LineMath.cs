@@ -79,8 +79,7 @@ public static class LineMath {
 
     public static Vector2 GetAveragePerp(IList<Vector2> points, int ptIndex, bool flip = false)
     {
-        Vector2 a = (GetPrevPerp(points, ptIndex, flip) + GetNextPerp(points, ptIndex, flip)).normalized;
-        return a;
+        return (GetPrevPerp(points, ptIndex, flip) + GetNextPerp(points, ptIndex, flip)).normalized;
     }
     public static Vector2 GetPrevPerp(IList<Vector2> points, int ptIndex, bool flip = false)
     {
