@@ -73,8 +73,8 @@ public class WallFormulaHole : WallFormula
         // calc
         if (yPos > this._usedHeight - this.radius && yPos < this._usedHeight + this.radius)
         {
-            float a = Mathf.Abs(this._usedHeight - yPos);
-            float xPos = Mathf.Sqrt(Mathf.Abs(a * a - this.radius * this.radius));
+            float distance = Mathf.Abs(this._usedHeight - yPos);
+            float xPos = Mathf.Sqrt(Mathf.Abs(distance * distance - this.radius * this.radius));
             return xPos;
         }
         else
