@@ -32,8 +32,8 @@ public class ScoreInfoMovementHeight : MonoBehaviour
     {
         Vector3 worldPoint = new Vector3(0, SessionData.inst.heightReached, 0);
 
-        Vector3 l1 = GameCameraModel.inst.camera.WorldToViewportPoint(worldPoint);
-        float y = uiCamera.cachedCamera.ViewportToScreenPoint(l1 + new Vector3(0f, -0.5f, 0)).y;
+        Vector3 viewportPoint = GameCameraModel.inst.camera.WorldToViewportPoint(worldPoint);
+        float y = uiCamera.cachedCamera.ViewportToScreenPoint(viewportPoint + new Vector3(0f, -0.5f, 0)).y;
 
         transform.SetLocalY(y * _multiplier + offset.y);
 	}

@@ -62,8 +62,8 @@ public class ScoreInfoMovementPickup : MonoBehaviour
             _worldPos = target.position + diff.normalized * radius;
         }
 
-        Vector3 l1 = GameCameraModel.inst.camera.WorldToViewportPoint(_worldPos);
-        Vector3 screen = uiCamera.cachedCamera.ViewportToScreenPoint(l1 + _correction) * _multiplier;
+        Vector3 viewportPoint = GameCameraModel.inst.camera.WorldToViewportPoint(_worldPos);
+        Vector3 screen = uiCamera.cachedCamera.ViewportToScreenPoint(viewportPoint + _correction) * _multiplier;
 
         transform.localPosition = screen;
     }
