@@ -466,13 +466,13 @@ public class GrowBonesPlant : MonoBehaviour
             wall = _wallSampleHandler(height) + _wallOffset; //Side path
         else if (height > pipeEnd && height < pipeEnd + pipeBlendHeight)
         {
-            float sin = (height - pipeEnd) / pipeBlendHeight;
-            wall = Mathf.Lerp(introOffset, _wallSampleHandler(height) + _wallOffset, sin);
+            float blend = (height - pipeEnd) / pipeBlendHeight;
+            wall = Mathf.Lerp(introOffset, _wallSampleHandler(height) + _wallOffset, blend);
         }
         else if (height < pipeStart && height > pipeStart - pipeBlendHeight)
         {
-            float sin = (height - pipeStart + pipeBlendHeight) / pipeBlendHeight;
-            wall = Mathf.Lerp(_wallSampleHandler(height) + _wallOffset, introOffset, sin);
+            float blend = (height - pipeStart + pipeBlendHeight) / pipeBlendHeight;
+            wall = Mathf.Lerp(_wallSampleHandler(height) + _wallOffset, introOffset, blend);
         }
         else
             wall = introOffset;
