@@ -127,13 +127,13 @@ public class GridMesh {
   }
 
   public static void AdjustToTextureRect(SpriteMeshData data, GridSpriteInput spriteInput) {
-    var topRight = new Vector2(spriteInput.spriteRect.xMin / spriteInput.textureWidth, spriteInput.spriteRect.yMin / spriteInput.textureHeight);
-    var bottomLeft = new Vector2(spriteInput.spriteRect.xMax / spriteInput.textureWidth, spriteInput.spriteRect.yMax / spriteInput.textureHeight);
-    Vector2 range = bottomLeft - topRight;
+    var bottomLeft = new Vector2(spriteInput.spriteRect.xMin / spriteInput.textureWidth, spriteInput.spriteRect.yMin / spriteInput.textureHeight);
+    var topRight = new Vector2(spriteInput.spriteRect.xMax / spriteInput.textureWidth, spriteInput.spriteRect.yMax / spriteInput.textureHeight);
+    Vector2 range = topRight - bottomLeft;
     for (int i = 0; i < data.vertices.Count; i++) {
       Vector2 scaledRange = range;
       scaledRange.Scale(data.texCoords[i]);
-      data.texCoords[i] = topRight + scaledRange;
+      data.texCoords[i] = bottomLeft + scaledRange;
     }
   }
 
