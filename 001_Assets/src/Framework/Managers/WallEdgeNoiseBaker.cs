@@ -4,12 +4,12 @@ using UnityEngine;
 public class WallEdgeNoiseBaker : Singleton<WallEdgeNoiseBaker>
 {
     public float loopHeight = 100f;
-    public float edgePosMinusOne => this._edgePosMinusOne;
+    public float oneMinusEdgePos => this._oneMinusEdgePos;
     public float edgePos = .875f;
     public float edgeNoiseFrequency = 1f;
     public float edgeNoiseScale = 1f;
 
-    private float _edgePosMinusOne;
+    private float _oneMinusEdgePos;
     private List<float> _noiseData;
 
     protected WallEdgeNoiseBaker()
@@ -19,7 +19,7 @@ public class WallEdgeNoiseBaker : Singleton<WallEdgeNoiseBaker>
     private void Awake()
     {
         this._noiseData = new List<float>();
-        this._edgePosMinusOne = 1f - this.edgePos;
+        this._oneMinusEdgePos = 1f - this.edgePos;
         this.BakeNoise();
     }
 
