@@ -79,7 +79,6 @@ public class Line {
 
   public Vector2 GetPointOnLine(float distance) {
     var pointOnCurve = Vector2.zero;
-    var pointSet = false;
     if (distance > 0) distance -= _safetyNudge;
     var sum = 0f;
     for (int i = 0; i < _points.Length - 1; i++) {
@@ -89,7 +88,6 @@ public class Line {
         var mag = dir.magnitude;
         var dist = distance - sum + mag;
         pointOnCurve = _points[i] + dir.normalized * dist;
-        pointSet = true;
         break;
       }
     }
