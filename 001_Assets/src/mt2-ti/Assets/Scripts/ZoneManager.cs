@@ -51,7 +51,7 @@ public class ZoneManager : MonoBehaviour
 
     void OnGameSetup()
     {
-        // the cave starts at 0 (Zone.DEBUG_Rebuild, FpDeco's first height)
+        // the cave starts at height 0
         zone.Setup(0);
         _isSetup = true;
     }
