@@ -1,6 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+public class WallData : ScriptableObject
+{
+    public int height = 10;
+    public WallFormula wallFormula;
+    public GeneratedSpriteData generatedSpriteData;
+    public WallType baseWallType;
+}
+
 public class WallColliderData
 {
     public List<Vector2> edgePoints;

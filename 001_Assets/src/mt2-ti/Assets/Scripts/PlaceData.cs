@@ -1,6 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public abstract class PlaceData
+{
+    public abstract void Place(GameObject go);
+}
+
 public class PlaceDataSimple : PlaceData
 {
     public Vector2 position;

@@ -1,6 +1,0 @@
-using UnityEngine;
-
-public abstract class PlaceData
-{
-    public abstract void Place(GameObject go);
-}
